@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Check if it is the upstairs cycle and I'm a lycan, or if it is the human-strong cycle and I'm a human
+/// </summary>
+public class AmCurrentlyPowerful : Node
+{
+    public AmCurrentlyPowerful(Node trueChild, Node falseChild) : base(trueChild, falseChild) { }
+    public AmCurrentlyPowerful(Node trueChild, State falseChild) : base(trueChild, falseChild) { }
+    public AmCurrentlyPowerful(State trueChild, Node falseChild) : base(trueChild, falseChild) { }
+    public AmCurrentlyPowerful(State trueChild, State falseChild) : base(trueChild, falseChild) { }
+
+    /// <summary>
+    /// Depends on AmTurning and AmLycan running earlier in the same evaluation to fill isTurning
+    /// and isHuman.
+    /// </summary>
+    protected override bool decision(GameObject gameObject)
+    {
+        if (!(bool)AIData[AIData.isTurning])
+        {
+            // && binds tighter than ||, so this reads as (upstairs and lycan) or (human-strong
+            // cycle and human).
+            if (GameManager.CurrentCycle == GameManager.Cycle.UPSTAIRS && !(bool)AIData[AIData.isHuman] ||
+                GameManager.CurrentCycle == GameManager.Cycle.HUMANSTRONG && (bool)AIData[AIData.isHuman])
+					return true;
+        }
+        return false;
+    }
+
+}
