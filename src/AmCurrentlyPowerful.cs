@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Check if it is the upstairs cycle and I'm a lycan, or if it is the human-strong cycle and I'm a human
+/// Check if it is the lycan-strong cycle and I'm a lycan, or if it is the human-strong cycle and I'm a human
 /// </summary>
 public class AmCurrentlyPowerful : Node
 {
@@ -16,12 +16,12 @@ public class AmCurrentlyPowerful : Node
     /// </summary>
     protected override bool decision(GameObject gameObject)
     {
-        if (!(bool)AIData[AIData.isTurning])
+        if (!(bool)AIData[global::AIData.isTurning])
         {
-            // && binds tighter than ||, so this reads as (upstairs and lycan) or (human-strong
+            // && binds tighter than ||, so this reads as (lycan-strong cycle and lycan) or (human-strong
             // cycle and human).
-            if (GameManager.CurrentCycle == GameManager.Cycle.UPSTAIRS && !(bool)AIData[AIData.isHuman] ||
-                GameManager.CurrentCycle == GameManager.Cycle.HUMANSTRONG && (bool)AIData[AIData.isHuman])
+            if (GameManager.CurrentCycle == GameManager.Cycle.LYCANSTRONG && !(bool)AIData[global::AIData.isHuman] ||
+                GameManager.CurrentCycle == GameManager.Cycle.HUMANSTRONG && (bool)AIData[global::AIData.isHuman])
 					return true;
         }
         return false;

@@ -15,7 +15,7 @@ public class AmLycan : Node
     {
         bool humanGameObjectActive = gameObject.GetComponent<Character>().HumanGameObject.activeInHierarchy;
         // An inactive human object is taken to mean lycan form.
-        AIData[AIData.isHuman] = humanGameObjectActive; // false = I'm lycan
+        AIData[global::AIData.isHuman] = humanGameObjectActive; // false = I'm lycan
         return !humanGameObjectActive;
     }
 

@@ -14,7 +14,7 @@ public class AmTurning : Node {
 	{
         Character character = gameObject.GetComponent<Character>();
 		bool turningActive = character.TurningGameObject.activeInHierarchy;
-        AIData[AIData.isTurning] = turningActive;
+        AIData[global::AIData.isTurning] = turningActive;
 		return turningActive;
 	}
 }

@@ -9,9 +9,9 @@ public class AnalyticsManager : MonoBehaviour
     public Dictionary<string, AnalyticsRecord> NameToRecord;
 
     /// <summary>
-    /// The dictionary exists only after Start; calls before that throw.
+    /// Made in Awake, so it exists before any Start can record to it.
     /// </summary>
-    void Start()
+    void Awake()
     {
         NameToRecord = new Dictionary<string, AnalyticsRecord>();
     }

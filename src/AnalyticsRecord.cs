@@ -107,8 +107,7 @@ public class AnalyticsRecord
         msg += "Kills: " + Kills + "; ";
         msg += "Deaths: " + Deaths + "; ";
         msg += "HighestKillStreak: " + HighestKillStreak + "; ";
-        // Seconds is the seconds component only, so a 70-second life prints 10.
-        msg += "LongestLife: " + LongestLife.Seconds + "; ";
+        msg += "LongestLife: " + (int)LongestLife.TotalSeconds + "; ";
         msg += ">";
 
         return msg;

@@ -13,10 +13,10 @@ public class Chase : PathingState
     /// </summary>
     public override void initialize()
     {
-        pathTarget = AIData[AIData.potentialTarget] as GameObject;
+        pathTarget = AIData[global::AIData.potentialTarget] as GameObject;
         if (pathTarget == null)
             throw new UnityException("AI unable to find potential target to chase");
-        AIData[AIData.target] = pathTarget;
+        AIData[global::AIData.target] = pathTarget;
 		agent.avoidancePriority = 99;
         character.Inputs.UtilityAbility = false;
 		base.initialize();
@@ -27,7 +27,7 @@ public class Chase : PathingState
         // Compared against squared ranges below.
         float myRange = (pathTarget.transform.position - gameObject.transform.position).sqrMagnitude;
         // Humans use a fixed squared range of 20, about 4.5 units; lycans use the bite range.
-        float range = ((bool)AIData[AIData.isHuman]) ? 20f : Bite.BiteRangeSquared;
+        float range = ((bool)AIData[global::AIData.isHuman]) ? 20f : Bite.BiteRangeSquared;
         //if target in attack range, attack 
         if (myRange < range)
         {

@@ -36,7 +36,7 @@ public class Cycles : MonoBehaviour
 
 	public void changeState()
 	{
-        if (GameManager.CurrentCycle == ConstantStrings.ECycle.Night)
+        if (GameManager.CurrentCycle == GameManager.Cycle.LYCANSTRONG)
 		{
 			RenderSettings.skybox = nightTime;
             // Replaces the previous sky object, so only one exists; the moon spawns here and the

@@ -141,8 +141,8 @@ public class DayNightCycle : MonoBehaviour
 
     void roundSwitched()
     {
-        //START training round
-        if (GameManager.CurrentCycle == GameManager.Cycle.START)
+        //LYCANS-STRONG
+        if (GameManager.CurrentCycle == GameManager.Cycle.LYCANSTRONG)
         {
             rotateSunMoon.eulerAngles = new Vector3(0, 0, 0);
 

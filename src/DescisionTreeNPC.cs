@@ -42,9 +42,7 @@ public class DescisionTreeNPC : MonoBehaviour
 
     void Update()
     {
-        // Counts down by the fixed step, not the frame time, so the real interval depends on frame
-        // rate matching the physics step.
-        timeUntilNextRun -= Time.fixedDeltaTime;
+        timeUntilNextRun -= Time.deltaTime;
         if (timeUntilNextRun <= 0)
         {
             runDecisionTree();

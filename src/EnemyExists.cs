@@ -14,7 +14,7 @@ public class EnemyExists : Node
     protected override bool decision(GameObject gameObject)
     {
         List<GameObject> otherTeam;
-        if ((bool)AIData[AIData.isHuman])
+        if ((bool)AIData[global::AIData.isHuman])
             otherTeam = Lycan.ActiveLycans;
         else
             otherTeam = Human.ActiveHumans;
@@ -27,7 +27,7 @@ public class EnemyExists : Node
             // when someone is found, so an empty team leaves the old potentialTarget in place.
             if (distance <= closestDistance)
             {
-                AIData[AIData.potentialTarget] = otherTeam[i];
+                AIData[global::AIData.potentialTarget] = otherTeam[i];
                 closestDistance = distance;
             }
         }

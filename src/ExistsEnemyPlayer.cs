@@ -18,7 +18,7 @@ public class ExistsEnemyPlayer : Node {
 	protected override bool decision(GameObject gameObject)
 	{
         // Enemy team is picked by isHuman, which must already be set this run.
-        List<GameObject> otherTeam = ((bool)AIData[AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
+        List<GameObject> otherTeam = ((bool)AIData[global::AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
 		for (int i = 0; i < otherTeam.Count; i++)
 		{
 			if (otherTeam[i].GetComponent<AIControlled>() == null)

@@ -19,8 +19,8 @@ public class ExistsNotBeingChasedAI : Node
         GameObject target = null;
         // Clears this NPC's own target first, so its earlier choice does not hide an enemy from
         // itself in the loop below.
-        AIData[AIData.target] = null;
-        if ((bool)AIData[AIData.isHuman])
+        AIData[global::AIData.target] = null;
+        if ((bool)AIData[global::AIData.isHuman])
         {
             otherTeam = Lycan.ActiveLycans;
             ourTeam = Human.ActiveHumans;
@@ -55,7 +55,7 @@ public class ExistsNotBeingChasedAI : Node
         {
             // Assumes each AIControlled ally also has a DescisionTreeNPC with a built root; if it
             // does not, this line throws.
-            target = ourTeamAI[i].GetComponent<DescisionTreeNPC>().root.AIData[AIData.target] as GameObject;
+            target = ourTeamAI[i].GetComponent<DescisionTreeNPC>().root.AIData[global::AIData.target] as GameObject;
             if (target != null)
             {
                 otherTeamAI.Remove(target);
@@ -78,7 +78,7 @@ public class ExistsNotBeingChasedAI : Node
                     closestDistance = distance;
                 }
             }
-            AIData[AIData.potentialTarget] = target;
+            AIData[global::AIData.potentialTarget] = target;
             return true;
         }
         return false;

@@ -19,8 +19,8 @@ public class ExistsNotBeingChasedPlayer : Node {
         GameObject target = null;
         // Clearing its own target first keeps this NPC's last pick from ruling that player out of
         // its own search.
-        AIData[AIData.target] = null;
-        if ((bool)AIData[AIData.isHuman])
+        AIData[global::AIData.target] = null;
+        if ((bool)AIData[global::AIData.isHuman])
         {
             otherTeam = Lycan.ActiveLycans;
             ourTeam = Human.ActiveHumans;
@@ -54,7 +54,7 @@ public class ExistsNotBeingChasedPlayer : Node {
         for (int i = 0; i < ourTeamAI.Count; i++)
         {
             // Every AIControlled ally must carry a DescisionTreeNPC with root set, or this throws.
-            target = ourTeamAI[i].GetComponent<DescisionTreeNPC>().root.AIData[AIData.target] as GameObject;
+            target = ourTeamAI[i].GetComponent<DescisionTreeNPC>().root.AIData[global::AIData.target] as GameObject;
             if (target != null)
             {
                 otherTeamPlayer.Remove(target);
@@ -77,7 +77,7 @@ public class ExistsNotBeingChasedPlayer : Node {
                     closestDistance = distance;
                 }
             }
-            AIData[AIData.potentialTarget] = target;
+            AIData[global::AIData.potentialTarget] = target;
             return true;
         }
         return false;

@@ -26,7 +26,7 @@ public class GameManager : Photon.MonoBehaviour
 	/// Matches the signature shared by Object.Instantiate and PhotonNetwork.Instantiate's
 	/// positional form.
 	/// </summary>
-	public delegate Object InstantiateMode(Object prefab, Vector3 pos, Quaternion rot);
+	public delegate UnityEngine.Object InstantiateMode(UnityEngine.Object prefab, Vector3 pos, Quaternion rot);
 
 	/// <summary>
 	/// Rewritten by calculateNumberOfPlayers at Start; spawning, win checks and Update's guard all
@@ -89,10 +89,9 @@ public class GameManager : Photon.MonoBehaviour
 			photonView.RPC("switchCycle", PhotonTargets.All, CurrentCycle == Cycle.LYCANSTRONG);
 		}
 		
-		// Must run after MAX_PLAYERS is final for circle size to match; here it runs before
-		// calculateNumberOfPlayers, so it uses the previous value.
-		createSpawnCircle();
+		// Must run after MAX_PLAYERS is final for circle size to match.
 		calculateNumberOfPlayers(PhotonNetwork.playerList.Length);
+		createSpawnCircle();
 
 		if (PhotonNetwork.isMasterClient)
 		{
@@ -523,14 +522,13 @@ public class GameManager : Photon.MonoBehaviour
 	{
 		circlePosition = new List<Vector3>();
 		Vector3 startingPoint = new Vector3(2.0f, 0 ,0);
-		// One slot per team member on a radius-2 circle; the angle is in whole degrees passed to
-		// EulerRotation, which takes radians.
+		// One slot per team member on a radius-2 circle; the angle is in whole degrees.
 		for (int i = 0; i < MAX_PLAYERS/2; i++)
 		{
 			circlePosition.Add(
 				Matrix4x4.TRS(
 					Vector3.zero, 
-					Quaternion.EulerRotation(0, (360/MAX_PLAYERS*2)*i, 0),
+					Quaternion.Euler(0, (360/MAX_PLAYERS*2)*i, 0),
 					new Vector3(1, 1, 1)
 					).MultiplyVector(startingPoint));
 		}

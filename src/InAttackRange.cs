@@ -10,7 +10,7 @@ public class InAttackRange : Node
     {
         // Without a target the distance stays at MaxValue, so the result is false.
         float distance = float.MaxValue;
-        GameObject target = AIData[AIData.potentialTarget] as GameObject;
+        GameObject target = AIData[global::AIData.potentialTarget] as GameObject;
         if (target != null)
         {
             distance = Vector3.SqrMagnitude(gameObject.transform.position - target.transform.position);

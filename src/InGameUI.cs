@@ -132,7 +132,7 @@ public class InGameUI : MonoBehaviour
         // Scales the cycle icon down and slides it up as the round runs out; at 3 seconds left
         // diff is 0.1, at zero it is 0. The Max guards against a negative round time.
         float diff = Mathf.Max(0, GameManager.currentRoundTime / 30f);
-        if (GameManager.CurrentCycle == GameManager.DayCycle.NIGHT)
+        if (GameManager.CurrentCycle == GameManager.Cycle.LYCANSTRONG)
         {
             // Under 6 seconds the divisor 14 - diff*6 grows toward 14 as time falls, shrinking the
             // icon; at 6 seconds diff is 0.2 and the icon is w/12.8.

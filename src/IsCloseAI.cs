@@ -16,12 +16,12 @@ public class IsCloseAI : Node
 
     protected override bool decision(GameObject gameObject)
     {
-        List<GameObject> otherTeam = ((bool)AIData[AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
+        List<GameObject> otherTeam = ((bool)AIData[global::AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
         Vector3 myPos = gameObject.transform.position;
         float distance;
         float closestDistance = float.MaxValue;
         // Reset each run so IsCloseAIBeingChased, run after this node, never sees a stale enemy.
-        AIData[AIData.closestEnemyAI] = null;
+        AIData[global::AIData.closestEnemyAI] = null;
         for (int i = 0; i < otherTeam.Count; i++)
         {
             if (otherTeam[i].GetComponent<AIControlled>() != null)
@@ -32,8 +32,8 @@ public class IsCloseAI : Node
                 {
                     // Overwrites potentialTarget even when the nearest enemy turns out to be
                     // outside the radius.
-                    AIData[AIData.potentialTarget] = otherTeam[i];
-                    AIData[AIData.closestEnemyAI] = otherTeam[i];
+                    AIData[global::AIData.potentialTarget] = otherTeam[i];
+                    AIData[global::AIData.closestEnemyAI] = otherTeam[i];
                     closestDistance = distance;
                 }
             }

@@ -18,9 +18,9 @@ public class IsCloseAIBeingChased : Node {
     /// </summary>
     protected override bool decision(GameObject gameObject)
     {
-        GameObject AICloseEnemy = AIData[AIData.closestEnemyAI] as GameObject;
+        GameObject AICloseEnemy = AIData[global::AIData.closestEnemyAI] as GameObject;
         // Own team here, the reverse of the enemy lookups.
-        List<GameObject> ourTeam = ((bool)AIData[AIData.isHuman]) ? Human.ActiveHumans : Lycan.ActiveLycans;
+        List<GameObject> ourTeam = ((bool)AIData[global::AIData.isHuman]) ? Human.ActiveHumans : Lycan.ActiveLycans;
         GameObject target;
         DescisionTreeNPC ai;
         for (int i = 0; i < ourTeam.Count; i++)
@@ -30,7 +30,7 @@ public class IsCloseAIBeingChased : Node {
             ai = ourTeam[i].GetComponent<DescisionTreeNPC>();
             if (ai != null)
             {
-                target = ai.root.AIData[AIData.target] as GameObject;
+                target = ai.root.AIData[global::AIData.target] as GameObject;
                 if (target != null && target == AICloseEnemy)
                     return true;
             }

@@ -16,12 +16,12 @@ public class IsClosePlayer : Node
 
     protected override bool decision(GameObject gameObject)
     {
-        List<GameObject> otherTeam = ((bool)AIData[AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
+        List<GameObject> otherTeam = ((bool)AIData[global::AIData.isHuman]) ? Lycan.ActiveLycans : Human.ActiveHumans;
         Vector3 myPos = gameObject.transform.position;
         float distance;
         float closestDistance = float.MaxValue;
         // Reset each run so IsClosestPlayerBeingChased compares against this run's result only.
-        AIData[AIData.closestEnemyPlayer] = null;
+        AIData[global::AIData.closestEnemyPlayer] = null;
         for (int i = 0; i < otherTeam.Count; i++)
         {
             if (otherTeam[i].GetComponent<AIControlled>() == null)
@@ -32,8 +32,8 @@ public class IsClosePlayer : Node
                 {
                     // potentialTarget is set even if the closest player is outside the radius; the
                     // false branch may still chase that player.
-                    AIData[AIData.potentialTarget] = otherTeam[i];
-                    AIData[AIData.closestEnemyPlayer] = otherTeam[i];
+                    AIData[global::AIData.potentialTarget] = otherTeam[i];
+                    AIData[global::AIData.closestEnemyPlayer] = otherTeam[i];
                     closestDistance = distance;
                 }
             }

@@ -15,7 +15,7 @@ public class IsCloseToWinning : Node
         // With 1200 points and 0.75, the check is true at 900 points or more.
         float maxPoints = 1200f;
         // Humans count Resolve, lycans count Bloodlust.
-        float points = ((bool)AIData[AIData.isHuman]) ? GameManager.Resolve : GameManager.Bloodlust;
+        float points = ((bool)AIData[global::AIData.isHuman]) ? GameManager.Resolve : GameManager.Bloodlust;
         return points >= maxPoints * winPercent;
     }
 }

@@ -17,9 +17,9 @@ public class IsClosestPlayerBeingChased : Node
     /// </summary>
     protected override bool decision(GameObject gameObject)
     {
-        GameObject playerCloseEnemy = AIData[AIData.closestEnemyPlayer] as GameObject;
+        GameObject playerCloseEnemy = AIData[global::AIData.closestEnemyPlayer] as GameObject;
         // Own team here, the reverse of the enemy lookups.
-        List<GameObject> ourTeam = ((bool)AIData[AIData.isHuman]) ? Human.ActiveHumans : Lycan.ActiveLycans;
+        List<GameObject> ourTeam = ((bool)AIData[global::AIData.isHuman]) ? Human.ActiveHumans : Lycan.ActiveLycans;
         GameObject target;
         DescisionTreeNPC ai;
         for (int i = 0; i < ourTeam.Count; i++)
@@ -29,7 +29,7 @@ public class IsClosestPlayerBeingChased : Node
             ai = ourTeam[i].GetComponent<DescisionTreeNPC>();
             if (ai != null)
             {
-                target = ai.root.AIData[AIData.target] as GameObject;
+                target = ai.root.AIData[global::AIData.target] as GameObject;
                 // A null closest player never matches, because targets are checked for null first.
                 if (target != null && target == playerCloseEnemy)
                     return true;

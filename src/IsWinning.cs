@@ -12,7 +12,7 @@ public class IsWinning : Node
     {
         // Strictly more than 600 points; exactly 600 is not winning.
         float minPoints = 600f;
-        float points = ((bool)AIData[AIData.isHuman]) ? GameManager.Resolve : GameManager.Bloodlust;
+        float points = ((bool)AIData[global::AIData.isHuman]) ? GameManager.Resolve : GameManager.Bloodlust;
         return points > minPoints;
     }
 }

@@ -50,9 +50,9 @@ public class LobbyGUIManager : MonoBehaviour {
 		} else {
 			GUILayout.Label ("Available Games");
 			for (int index = 0; index < networkManager.availableRooms.Length; index ++){
-				// Pressing a room here only logs it; no join is attempted.
 				if(GUILayout.Button(networkManager.availableRooms[index].name)){
 					Debug.Log("Connecting to "+networkManager.availableRooms[index].name);
+					networkManager.JoinRoom(index);
 				}
 			}
 		}

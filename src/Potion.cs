@@ -40,7 +40,7 @@ public class Potion : Photon.MonoBehaviour
 			// Requires both the character layer and membership in ActiveLycans.
 			if((c.transform.root.gameObject.layer == CHARACTER_LAYER) && Lycan.ActiveLycans.Contains(c.transform.root.gameObject))
 			{
-				(c.transform.root.gameObject.GetComponent<Character>().Inputs as Inputs).photonView.RPC("SetInputBoolean", PhotonTargets.AllBuffered, "IsTurning", true);
+				(c.transform.root.gameObject.GetComponent<Character>().Inputs as CharacterInputs).photonView.RPC("SetInputBoolean", PhotonTargets.AllBuffered, "IsTurning", true);
 				// The kill is credited to Owner, so Owner must be set on the creating client or
 				// this throws.
 				this.Owner.photonView.RPC("OnKill", PhotonTargets.AllBuffered);

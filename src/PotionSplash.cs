@@ -33,7 +33,7 @@ public class PotionSplash : Photon.MonoBehaviour
 			// Matches on the root object, so any child collider of a lycan counts.
 			if(Lycan.ActiveLycans.Contains(hitColliders[i].transform.root.gameObject))
 			{
-				(hitColliders[i].transform.root.gameObject.GetComponent<Character>().Inputs as Inputs).photonView.RPC("SetInputBoolean", PhotonTargets.AllBuffered, "IsTurning", true);
+				(hitColliders[i].transform.root.gameObject.GetComponent<Character>().Inputs as CharacterInputs).photonView.RPC("SetInputBoolean", PhotonTargets.AllBuffered, "IsTurning", true);
 			}
 			i++;
 		}
