@@ -34,6 +34,15 @@ namespace UnityEngine
 				Distance(p + Vector3.up * e) - Distance(p - Vector3.up * e),
 				Distance(p + Vector3.forward * e) - Distance(p - Vector3.forward * e)).normalized;
 		}
+		/// <summary>A sphere around the whole shape, for skipping pairs that are far apart.</summary>
+		internal void Bounds(out Vector3 middle, out float extent)
+		{
+			BoxCollider box = this as BoxCollider;
+			if (box != null) { middle = transform.position + transform.rotation * center; extent = box.size.magnitude / 2; return; }
+			Vector3 a, b; float r;
+			Segment(out a, out b, out r);
+			middle = (a + b) / 2; extent = (b - a).magnitude / 2 + r;
+		}
 		internal bool Solid { get { return !isTrigger && this is BoxCollider && GetComponent<Rigidbody>() == null; } }
 		internal bool Moving { get { return GetComponent<Rigidbody>() != null || GetComponent<CharacterController>() != null; } }
 	}
@@ -87,8 +96,9 @@ namespace UnityEngine
 			isGrounded = false;
 			Vector3 low, high; float r;
 			Segment(out low, out high, out r);
-			foreach (Collider box in Physics.Live().Where(c => c.Solid && c.gameObject != gameObject).ToList())
+			foreach (Collider box in Physics.Ground())
 			{
+				if (box.destroyed || box.gameObject == gameObject) continue;
 				float d = box.Distance(low) - r;
 				if (d >= 0.01f) continue;
 				Vector3 n = box.Normal(low);
@@ -121,13 +131,26 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = -5;
 		static readonly Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
+		static List<Collider> ground = new List<Collider>();
+		static int groundFrame = -1;
 
 		internal static IEnumerable<Collider> Live() { return Engine.Live<Collider>().Where(c => c.enabled); }
+
+		/// <summary>The solid boxes, gathered once a frame.</summary>
+		internal static List<Collider> Ground()
+		{
+			if (groundFrame != Engine.frame) { ground = Live().Where(c => c.Solid).ToList(); groundFrame = Engine.frame; }
+			return ground;
+		}
 
 		internal static void Step(float dt)
 		{
 			List<Collider> live = Live().ToList();
-			List<Collider> solid = live.Where(c => c.Solid).ToList();
+			List<Collider> solid = Ground();
+			HashSet<Collider> moving = new HashSet<Collider>(live.Where(c => c.Moving)), present = new HashSet<Collider>(live);
+			Vector3[] middle = new Vector3[live.Count];
+			float[] extent = new float[live.Count];
+			for (int i = 0; i < live.Count; i++) live[i].Bounds(out middle[i], out extent[i]);
 			foreach (Rigidbody body in Engine.Live<Rigidbody>().Where(b => !b.isKinematic).ToList())
 			{
 				if (body.useGravity) body.velocity += gravity * dt;
@@ -146,17 +169,20 @@ namespace UnityEngine
 				}
 			}
 			Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
-			for (int i = 0; i < live.Count; i++)
-				for (int j = i + 1; j < live.Count; j++)
+			int[] order = Enumerable.Range(0, live.Count).OrderBy(k => middle[k].x - extent[k]).ToArray();
+			for (int oi = 0; oi < order.Length; oi++)
+				for (int oj = oi + 1; oj < order.Length && middle[order[oj]].x - extent[order[oj]] <= middle[order[oi]].x + extent[order[oi]]; oj++)
 				{
+					int i = order[oi], j = order[oj];
 					Collider a = live[i], b = live[j];
-					if (!(a.isTrigger || b.isTrigger) || !(a.Moving || b.Moving) || a.gameObject == b.gameObject || !Overlap(a, b)) continue;
+					if (!(a.isTrigger || b.isTrigger) || !(moving.Contains(a) || moving.Contains(b)) || a.gameObject == b.gameObject) continue;
+					if ((middle[i] - middle[j]).sqrMagnitude > (extent[i] + extent[j] + 0.01f) * (extent[i] + extent[j] + 0.01f) || !Overlap(a, b)) continue;
 					long key = ((long)Math.Min(a.id, b.id) << 32) | (long)Math.Max(a.id, b.id);
 					now[key] = new[] { a, b };
 					Send(touching.ContainsKey(key) ? "OnTriggerStay" : "OnTriggerEnter", a, b);
 				}
 			foreach (KeyValuePair<long, Collider[]> old in touching)
-				if (!now.ContainsKey(old.Key) && live.Contains(old.Value[0]) && live.Contains(old.Value[1])) Send("OnTriggerExit", old.Value[0], old.Value[1]);
+				if (!now.ContainsKey(old.Key) && present.Contains(old.Value[0]) && present.Contains(old.Value[1])) Send("OnTriggerExit", old.Value[0], old.Value[1]);
 			touching.Clear();
 			foreach (KeyValuePair<long, Collider[]> pair in now) touching[pair.Key] = pair.Value;
 		}
