@@ -51,6 +51,7 @@ public class Program
 	public void Run()
 	{
 		int next = 0;
+		bool stop = false;
 		while (!Engine.QuitRequested && (next < lines.Count || later.Count > 0))
 		{
 			foreach (KeyValuePair<float, Action> due in later.Where(l => l.Key <= Time.time + 1e-4f).ToList()) { later.Remove(due); due.Value(); }
@@ -58,12 +59,13 @@ public class Program
 			while (next < lines.Count && float.Parse(lines[next][0], CultureInfo.InvariantCulture) <= Time.time + 1e-4f)
 			{
 				string[] w = lines[next++];
-				if (w[1] == "end") return;
+				if (w[1] == "end") { stop = true; continue; }
 				try { Apply(w[1], w.Skip(2).ToArray(), afterFrame); }
 				catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) { output.WriteLine("skipped line: " + string.Join(" ", w) + " (" + e.Message + ")"); }
 			}
 			Engine.Step();
 			foreach (Action a in afterFrame) a();
+			if (stop) return;
 		}
 	}
 

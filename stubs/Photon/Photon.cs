@@ -32,7 +32,7 @@ public delegate void EventCallback(byte eventCode, object content, int senderId)
 
 public class PhotonPlayer
 {
-	public readonly int ID;
+	public int ID { get; internal set; }
 	public readonly bool isLocal;
 	public string name;
 	public readonly ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
@@ -255,8 +255,10 @@ public static class PhotonNetwork
 		return true;
 	}
 
+	/// <summary>The local player gets the room's next actor number, after those already in it.</summary>
 	static void Enter(Room r)
 	{
+		player.ID = PhotonCloud.NewPlayerId();
 		r.players.Add(player);
 		room = r;
 		connectionStateDetailed = PeerState.Joined;

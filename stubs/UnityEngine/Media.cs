@@ -97,7 +97,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+		[NonSerialized] public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 		public int PlayCount { get; private set; }
 		public int State { get; private set; }
 		public void SetFloat(string name, float value) { Values[name] = value; }

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		static int count;
-		internal readonly int id = ++count;
+		[NonSerialized] internal readonly int id = ++count;
 		public bool isTrigger;
 		public bool enabled = true;
 		public Vector3 center;
