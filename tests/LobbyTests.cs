@@ -52,3 +52,60 @@ public class LobbyTests
 		Assert.Contains("'Forest'", Play.Screen());
 	}
 }
+
+public class LaunchTests
+{
+	[Fact]
+	public void MastersStartHidesAndClosesRoomShowsLoadingAndLoadsGame()
+	{
+		Play.Boot();
+		Play.Run("0.1 type RoomName Den\n0.2 press CreateGame\n0.4 click Start\n0.5 end");
+		Room room = PhotonNetwork.room;
+		while (room.open) Engine.Step();
+		Assert.False(room.visible);
+		Assert.Contains(Engine.Live<GUIText>(), t => t.text == "Loading...");
+		Engine.Step();
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void RoomSizeSliderSetsMatchSize()
+	{
+		Play.Match(16);
+		Play.Seconds(0.5f);
+		Assert.Equal(16, Character.ActiveCharacters.Count);
+		Assert.Equal(8, Human.ActiveHumans.Count);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void AlternativeLobbyListsCapsFieldsAndJoins()
+	{
+		Play.Boot(true);
+		string typed = new string('x', 40);
+		Play.Run("0.1 room Forest Ann\n0.2 type TextField " + typed + "\n0.2 type PasswordField pw\n0.3 button Refresh list\n0.4 end");
+		Assert.Contains("Label [10,10 410x25] 'Available Games'", Play.Screen());
+		Assert.Contains("TextField [430,60 205x25] '" + new string('x', 32) + "'", Play.Screen());
+		Assert.Contains("PasswordField [430,85 205x25] '**'", Play.Screen());
+		Play.Run("0.1 button Forest\n0.3 end");
+		Assert.Equal("Forest", PhotonNetwork.room.name);
+		Play.Run("0.1 click Go Back\n0.2 button Create Game\n0.4 end");
+		Assert.Equal(new string('x', 32), PhotonNetwork.room.name);
+	}
+
+	[Fact]
+	public void CreditsGoBackOnClickOpensWebsiteAndQuitEnds()
+	{
+		Play.Boot();
+		Play.Run("0.1 press Credits\n0.2 press Website\n0.3 end");
+		Assert.Equal("Credits", Application.loadedLevelName);
+		Assert.Equal("http://lycan-game.example/lycan", Engine.OpenedUrls.Single());
+		Play.Run("0.1 click 640 360\n0.2 end");
+		Assert.Equal(0, Application.loadedLevel);
+		Play.Run("0.1 press Quit\n0.2 end");
+		Assert.True(Engine.QuitRequested);
+		Play.Boot();
+		Play.Run("0.1 key Escape\n0.2 end");
+		Assert.True(Engine.QuitRequested);
+	}
+}

@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int loading, frame;
 		static Tuple<int, string, Action> sceneToLoad;
+		static int loadFrame;
 		static AsyncOperation sceneLoadOperation;
 
 		public static TextWriter Out = Console.Out;
@@ -83,7 +84,7 @@ namespace UnityEngine
 				pendingDestroy.Remove(d);
 				DestroyNow(d.Key);
 			}
-			if (sceneToLoad != null)
+			if (sceneToLoad != null && frame >= loadFrame)
 			{
 				Tuple<int, string, Action> s = sceneToLoad;
 				sceneToLoad = null;
@@ -105,7 +106,8 @@ namespace UnityEngine
 
 		static bool Alive(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 
-		internal static AsyncOperation LoadScene(int index, string name)
+		/// <summary>Swaps the scene at the end of this frame, or of the next one when loading in the background.</summary>
+		internal static AsyncOperation LoadScene(int index, string name, bool background = false)
 		{
 			Tuple<int, string, Action> s = scenes.FirstOrDefault(x => name == null ? x.Item1 == index : x.Item2 == name);
 			if (s == null)
@@ -114,6 +116,7 @@ namespace UnityEngine
 				return null;
 			}
 			sceneToLoad = s;
+			loadFrame = frame + (background ? 1 : 0);
 			return sceneLoadOperation = new AsyncOperation { progress = 0.9f };
 		}
 
@@ -406,7 +409,7 @@ namespace UnityEngine
 		/// <summary>The scene is swapped at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Engine.LoadScene(index, null); }
 		public static void LoadLevel(string name) { Engine.LoadScene(0, name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(index, null); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(index, null, true); }
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.Quit(); }
 		public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
 	}
