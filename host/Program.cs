@@ -117,8 +117,10 @@ public class Program
 				later.Add(new KeyValuePair<float, Action>(Time.time + Number(a[1]), () => Input.Release(Input.Parse(a[0]))));
 				break;
 			case "axis":
-				Input.SetAxis(a[0], Number(a[1]));
-				if (a.Length > 2) later.Add(new KeyValuePair<float, Action>(Time.time + Number(a[2]), () => Input.SetAxis(a[0], 0)));
+				int n = Array.FindIndex(a, w => char.IsDigit(w[w.Length - 1]));
+				string axis = string.Join(" ", a.Take(n));
+				Input.SetAxis(axis, Number(a[n]));
+				if (a.Length > n + 1) later.Add(new KeyValuePair<float, Action>(Time.time + Number(a[n + 1]), () => Input.SetAxis(axis, 0)));
 				break;
 			case "room": PhotonCloud.AddRoom(a[0], a.Skip(1).ToArray()); break;
 			case "join": PhotonCloud.Join(rest); break;
