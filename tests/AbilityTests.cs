@@ -5,9 +5,13 @@ using Xunit;
 /// <summary>Two CPUs of the running match, held still and placed side by side, away from the others.</summary>
 public class AbilityTests
 {
-	static Character Cpu(System.Collections.Generic.List<GameObject> team, Vector3 at)
+	readonly System.Collections.Generic.List<GameObject> used = new System.Collections.Generic.List<GameObject>();
+
+	Character Cpu(System.Collections.Generic.List<GameObject> team, Vector3 at)
 	{
-		Character c = Play.Still(team.First(g => g.GetComponent<AIControlled>() != null && g.GetComponent<DescisionTreeNPC>().enabled));
+		GameObject cpu = team.First(g => g.GetComponent<AIControlled>() != null && !used.Contains(g));
+		used.Add(cpu);
+		Character c = Play.Still(cpu);
 		c.transform.position = at;
 		c.transform.rotation = Quaternion.identity;
 		return c;
@@ -142,6 +146,7 @@ public class AbilityTests
 	{
 		Play.Match();
 		Character human = Cpu(Human.ActiveHumans, new Vector3(60, 1, 60));
+		foreach (GameObject cpu in Character.ActiveCharacters.Where(g => g.GetComponent<AIControlled>() != null)) Play.Still(cpu);
 		PlaceTrap traps = (PlaceTrap)human.abilities[1];
 		Assert.True(traps.Use());
 		Assert.False(traps.Use());
