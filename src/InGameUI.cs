@@ -99,7 +99,7 @@ public class InGameUI : MonoBehaviour
 
         // The bar turns red once a team is below half of numPlayers/2, the even split: with 16
         // players, fewer than 4 members.
-        if (lycanCount/2 < numPlayers/4)
+        if (Lycan.ActiveLycans.Count < numPlayers/4)
         {
             // The negative width makes the lycan bar grow leftward from the centre, mirroring the
             // human bar on the right.
@@ -110,7 +110,7 @@ public class InGameUI : MonoBehaviour
             GUI.Label(new Rect(w * 0.5f - 62, h * 0.08f, -lycanCount/2, h/20), string.Empty, lycanTeamBarGUI);
         }
 
-        if (humanCount/2 < numPlayers/4)
+        if (Human.ActiveHumans.Count < numPlayers/4)
         {
             GUI.Label(new Rect(w * 0.5f + 102, h * 0.08f, humanCount/2, h/20), string.Empty, redBarGUI);
         }

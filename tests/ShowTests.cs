@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShowTests
+{
+	static GUIItem Drawn(string texture) { return GUI.Drawn.FirstOrDefault(i => i.Texture == texture); }
+
+	[Fact]
+	public void HudShowsTeamBarsTimerCycleIconAndPlayerAbilities()
+	{
+		Play.Match();
+		Play.Seconds(0.1f);
+		Assert.Equal(150f, Drawn("humanTeamBar").Rect.width);
+		foreach (GameObject lycan in Lycan.ActiveLycans.Take(4).ToList()) Play.Of(lycan).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		Play.Seconds(0.1f);
+		Assert.Equal(-50f, GUI.Drawn.First(i => i.Texture == "redBar").Rect.width);
+		GameManager.CurrentCycle = GameManager.Cycle.LYCANSTRONG;
+		GameManager.currentRoundTime = 20;
+		Play.Seconds(0.02f);
+		Assert.Equal(91f, Drawn("nightCycleIcon").Rect.width, 0);
+		GameManager.currentRoundTime = 2;
+		Play.Seconds(0.02f);
+		Assert.True(Drawn("nightCycleIcon").Rect.width < 91f);
+		Character sam = Play.Of(Play.Player);
+		string ui = sam.Inputs.IsHuman ? "InGamePlayerUI_Human/" : "InGamePlayerUI_Lycan/";
+		Assert.NotNull(Drawn(ui + "mainAbilityIcon"));
+		Assert.Equal(314f, Drawn(ui + "sprintAbilityBar").Rect.width, 0);
+		sam.abilities[1].Use();
+		Play.Seconds(0.02f);
+		Assert.NotNull(Drawn(ui + "cooldown"));
+	}
+
+	[Fact]
+	public void SoundsLoopRepeatAndPlayWhereThingsHappen()
+	{
+		Play.Match();
+		Play.Seconds(2.5f);
+		Assert.Contains(AudioSource.played, p => p.Contains("TownBackground") && p.EndsWith("looped"));
+		Assert.Contains(AudioSource.played, p => p.Contains("ScaryHarbor") && p.EndsWith("looped"));
+		Assert.True(AudioSource.played.Count(p => p.Contains("Heartbeat")) >= 3);
+		Vector3 at = Play.Player.transform.position;
+		Play.Run("0.1 click 10 10\n0.2 axis Jump 1 0.1\n0.4 end");
+		Assert.Contains(AudioSource.played, p => p.Contains("JumpGrunt at " + new Vector3(at.x, at.y, at.z).ToString().Substring(0, 5)));
+	}
+
+	[Fact]
+	public void SkyStepsTexturesAndFollowsTheCycle()
+	{
+		Play.Match();
+		Material sky = RenderSettings.skybox;
+		Texture front = sky.GetTexture("_FrontTex");
+		Play.Seconds(2.6f);
+		Assert.NotSame(front, sky.GetTexture("_FrontTex"));
+		Assert.InRange(sky.GetFloat("_Blend"), 0f, 1f);
+		Light sun = GameObject.Find("Sun").GetComponent<Light>();
+		GameObject.Find("GameManager").GetPhotonView().RPC("switchCycle", PhotonTargets.All, true);
+		Play.Seconds(3.1f);
+		Assert.Equal(1f, sun.intensity, 2);
+		GameObject.Find("GameManager").GetPhotonView().RPC("switchCycle", PhotonTargets.All, false);
+		Play.Seconds(3.1f);
+		Assert.Equal(0f, sun.intensity, 2);
+		Cycles cycles = GameObject.Find("Cycles").GetComponent<Cycles>();
+		Assert.Contains(RenderSettings.skybox, new[] { cycles.nightTime, cycles.dayTime });
+		GameObject inSky = GameObject.Find("SkyMoon(Clone)") ?? GameObject.Find("SkySun(Clone)");
+		float y = inSky.transform.position.y;
+		Play.Seconds(1);
+		Assert.Equal(y - 1f, inSky.transform.position.y, 1);
+	}
+}
