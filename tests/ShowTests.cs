@@ -19,9 +19,12 @@ public class ShowTests
 		GameManager.currentRoundTime = 20;
 		Play.Seconds(0.02f);
 		Assert.Equal(91f, Drawn("nightCycleIcon").Rect.width, 0);
-		GameManager.currentRoundTime = 2;
+		GameManager.currentRoundTime = 5;
 		Play.Seconds(0.02f);
-		Assert.True(Drawn("nightCycleIcon").Rect.width < 91f);
+		float early = Drawn("nightCycleIcon").Rect.width;
+		GameManager.currentRoundTime = 1;
+		Play.Seconds(0.02f);
+		Assert.True(Drawn("nightCycleIcon").Rect.width < early);
 		Character sam = Play.Of(Play.Player);
 		string ui = sam.Inputs.IsHuman ? "InGamePlayerUI_Human/" : "InGamePlayerUI_Lycan/";
 		Assert.NotNull(Drawn(ui + "mainAbilityIcon"));
