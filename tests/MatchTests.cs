@@ -118,3 +118,16 @@ public class PlayerTests
 		Assert.Contains(AudioSource.played, p => p.Contains(wasHuman ? "HumanToLycanTransformation" : "HumanTransformation"));
 	}
 }
+
+public class SlopeTests
+{
+	[Fact]
+	public void SteepSlopeSlidesTheCharacterDown()
+	{
+		Play.Match();
+		Character sam = Play.Of(Play.Player);
+		sam.transform.position = new Vector3(112, 4.5f, 50);
+		Play.Seconds(0.5f);
+		Assert.True(sam.transform.position.x < 111f, sam.transform.position.ToString());
+	}
+}
