@@ -1,3 +1,4 @@
+// Stand-in for the Unity player: runs the game from its lobby, feeding timed input from a script and printing screen, world and sound.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
