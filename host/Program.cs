@@ -126,7 +126,7 @@ public class Program
 			case "room": PhotonCloud.AddRoom(a[0], a.Skip(1).ToArray()); break;
 			case "join": PhotonCloud.Join(rest); break;
 			case "leave": PhotonCloud.Leave(rest); break;
-			case "event": PhotonCloud.RaiseEventFrom(a[0], byte.Parse(a[1]), null); break;
+			case "event": PhotonCloud.RaiseEventFrom(string.Join(" ", a.Take(a.Length - 1)), byte.Parse(a[a.Length - 1]), null); break;
 			case "screen": afterFrame.Add(Screen); break;
 			case "world": afterFrame.Add(World); break;
 			case "sounds": afterFrame.Add(Sounds); break;

@@ -87,6 +87,11 @@ public class LaunchTests
 		Assert.Contains("Label [10,10 410x25] 'Available Games'", Play.Screen());
 		Assert.Contains("TextField [430,60 205x25] '" + new string('x', 32) + "'", Play.Screen());
 		Assert.Contains("PasswordField [430,85 205x25] '**'", Play.Screen());
+		Engine.Live<LobbyNetworkManager>().Single().requestingHostList = true;
+		Play.Seconds(0.05f);
+		Assert.Contains("'Refreshing games...'", Play.Screen());
+		Assert.DoesNotContain("'Forest'", Play.Screen());
+		Engine.Live<LobbyNetworkManager>().Single().requestingHostList = false;
 		Play.Run("0.1 button Forest\n0.3 end");
 		Assert.Equal("Forest", PhotonNetwork.room.name);
 		Play.Run("0.1 click Go Back\n0.2 button Create Game\n0.4 end");

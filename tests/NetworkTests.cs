@@ -57,11 +57,19 @@ public class NetworkTests
 	public void MasterWaitsForEveryClientsReadySignal()
 	{
 		Play.Boot();
-		Play.Run("0.1 type RoomName Den\n0.2 press CreateGame\n0.3 join Ann\n0.5 click Start\n3 end");
+		Play.Run("0.1 type RoomName Den\n0.2 press CreateGame\n0.3 join CPU 1\n0.5 click Start\n3 end");
 		Assert.Empty(Character.ActiveCharacters);
-		Play.Run("0.1 event Ann 0\n0.5 end");
-		Assert.Equal(11, Character.ActiveCharacters.Count);
+		Play.Run("0.1 event CPU 1 0\n0.5 end");
 		Assert.Equal(1, PhotonSceneSyncManager.NumConnectedPlayers);
+		Assert.Equal(new[] { "Player" }.Concat(Enumerable.Range(2, 10).Select(i => "CPU " + i)), Character.ActiveCharacters.Select(g => Play.Of(g).PlayerName));
+	}
+
+	[Fact]
+	public void MorePlayersThanRoomSizeRoundUpToEven()
+	{
+		Play.Boot();
+		Play.Run("0.1 slider RoomSize 1\n0.1 type RoomName Den\n0.2 press CreateGame\n0.3 join Ann\n0.3 join Bob\n0.5 click Start\n2 end");
+		Assert.Equal(4, GameManager.MAX_PLAYERS);
 	}
 }
 
@@ -130,6 +138,8 @@ public class UtilityTests
 		keeper.IsEnabled = true;
 		keeper.Reset();
 		Assert.False(keeper.ShouldExecute);
+		Thread.Sleep(80);
+		Assert.True(keeper.ShouldExecute);
 		keeper.ShouldExecute = true;
 		Assert.True(keeper.ShouldExecute);
 	}
