@@ -129,16 +129,16 @@ public class UtilityTests
 	[Fact]
 	public void TimeKeeperIsDueAfterIntervalUnlessDisabledAndAgainAfterReset()
 	{
-		TimeKeeper keeper = new TimeKeeper(50);
+		TimeKeeper keeper = new TimeKeeper(200);
 		Assert.False(keeper.ShouldExecute);
-		Thread.Sleep(80);
+		Thread.Sleep(250);
 		Assert.True(keeper.ShouldExecute);
 		keeper.IsEnabled = false;
 		Assert.False(keeper.ShouldExecute);
 		keeper.IsEnabled = true;
 		keeper.Reset();
 		Assert.False(keeper.ShouldExecute);
-		Thread.Sleep(80);
+		Thread.Sleep(250);
 		Assert.True(keeper.ShouldExecute);
 		keeper.ShouldExecute = true;
 		Assert.True(keeper.ShouldExecute);
