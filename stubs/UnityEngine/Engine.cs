@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		internal static readonly Dictionary<string, Object[]> folders = new Dictionary<string, Object[]>();
 		static readonly List<Tuple<int, string, Action>> scenes = new List<Tuple<int, string, Action>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
 		internal static int loading, frame;
 		static Tuple<int, string, Action> sceneToLoad;
 		static int loadFrame;
@@ -130,7 +130,7 @@ namespace UnityEngine
 		// ---- messages ----
 		internal static MethodInfo Method(Type type, string name, bool withArgument)
 		{
-			string key = type.FullName + ":" + name + ":" + withArgument;
+			Tuple<Type, string, bool> key = Tuple.Create(type, name, withArgument);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
