@@ -9,6 +9,7 @@ public class Cycles : MonoBehaviour
     public GameObject sun;
 
     GameObject ObjectInSky;
+    GameManager.Cycle shownCycle;
 
     Vector3 startSunPosition;
     Vector3 startMoonPosition;
@@ -24,6 +25,12 @@ public class Cycles : MonoBehaviour
 
     public void Update()
     {
+        // Shows the moon or the sun again whenever the cycle switches.
+        if (shownCycle != GameManager.CurrentCycle)
+        {
+            changeState();
+        }
+
         // Height follows the round clock; at 30 seconds the sky object sits at this object's
         // position.
         float yPos = 30.0f - GameManager.currentRoundTime;
@@ -36,6 +43,7 @@ public class Cycles : MonoBehaviour
 
 	public void changeState()
 	{
+        shownCycle = GameManager.CurrentCycle;
         if (GameManager.CurrentCycle == GameManager.Cycle.LYCANSTRONG)
 		{
 			RenderSettings.skybox = nightTime;

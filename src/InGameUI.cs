@@ -82,6 +82,7 @@ public class InGameUI : MonoBehaviour
 
     private void OnGUI()
     {
+        numPlayers = GameManager.MAX_PLAYERS;
         int w = Screen.width;
         int h = Screen.height;
 

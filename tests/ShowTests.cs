@@ -9,6 +9,10 @@ public class ShowTests
 	[Fact]
 	public void HudShowsTeamBarsTimerCycleIconAndPlayerAbilities()
 	{
+		Play.Match(4);
+		Play.Seconds(0.1f);
+		Assert.Equal(-50f, Drawn("grayBar").Rect.width);
+		Assert.Null(Drawn("redBar"));
 		Play.Match();
 		Play.Seconds(0.1f);
 		Assert.Equal(150f, Drawn("humanTeamBar").Rect.width);
@@ -55,19 +59,22 @@ public class ShowTests
 		Texture front = sky.GetTexture("_FrontTex");
 		Play.Seconds(2.6f);
 		Assert.NotSame(front, sky.GetTexture("_FrontTex"));
-		Assert.InRange(sky.GetFloat("_Blend"), 0f, 1f);
+		Assert.True(sky.GetFloat("_Blend") > 0f);
 		Light sun = GameObject.Find("Sun").GetComponent<Light>();
+		Cycles cycles = GameObject.Find("Cycles").GetComponent<Cycles>();
 		GameObject.Find("GameManager").GetPhotonView().RPC("switchCycle", PhotonTargets.All, true);
 		Play.Seconds(3.1f);
 		Assert.Equal(1f, sun.intensity, 2);
+		Assert.Same(cycles.dayTime, RenderSettings.skybox);
+		Assert.NotNull(GameObject.Find("SkySun(Clone)"));
 		GameObject.Find("GameManager").GetPhotonView().RPC("switchCycle", PhotonTargets.All, false);
 		Play.Seconds(3.1f);
 		Assert.Equal(0f, sun.intensity, 2);
-		Cycles cycles = GameObject.Find("Cycles").GetComponent<Cycles>();
-		Assert.Contains(RenderSettings.skybox, new[] { cycles.nightTime, cycles.dayTime });
-		GameObject inSky = GameObject.Find("SkyMoon(Clone)") ?? GameObject.Find("SkySun(Clone)");
-		float y = inSky.transform.position.y;
+		Assert.Same(cycles.nightTime, RenderSettings.skybox);
+		Assert.Null(GameObject.Find("SkySun(Clone)"));
+		GameObject moon = GameObject.Find("SkyMoon(Clone)");
+		float y = moon.transform.position.y;
 		Play.Seconds(1);
-		Assert.Equal(y - 1f, inSky.transform.position.y, 1);
+		Assert.Equal(y - 1f, moon.transform.position.y, 1);
 	}
 }
