@@ -2,8 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +16,8 @@ public class Program
 	readonly List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
 	readonly TextWriter output;
 	int soundsShown;
+	/// <summary>Paces the frames at wall-clock time, as the engine would, so wall-clock figures (Longest Life) come out right.</summary>
+	public bool RealTime;
 
 	public Program(string script, TextWriter output)
 	{
@@ -34,15 +38,18 @@ public class Program
 	{
 		int seed = 1;
 		bool alternative = false;
+		bool realTime = false;
 		string file = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
 			else if (args[i] == "--lobby" && i + 1 < args.Length) alternative = args[++i] == "alt";
+			else if (args[i] == "--realtime") realTime = true;
 			else file = args[i];
 		}
 		string script = file == null ? Console.In.ReadToEnd() : File.ReadAllText(file);
 		Program host = new Program(script, Console.Out);
+		host.RealTime = realTime;
 		Scenes.Boot(seed, alternative);
 		host.Run();
 		return 0;
@@ -53,6 +60,8 @@ public class Program
 	{
 		int next = 0;
 		bool stop = false;
+		float startTime = Time.time;
+		Stopwatch clock = Stopwatch.StartNew();
 		while (!Engine.QuitRequested && (next < lines.Count || later.Count > 0))
 		{
 			foreach (KeyValuePair<float, Action> due in later.Where(l => l.Key <= Time.time + 1e-4f).ToList()) { later.Remove(due); due.Value(); }
@@ -66,6 +75,11 @@ public class Program
 			}
 			Engine.Step();
 			foreach (Action a in afterFrame) a();
+			int ahead = (int)((Time.time - startTime) * 1000 - clock.ElapsedMilliseconds);
+			if (RealTime && ahead > 0)
+			{
+				Thread.Sleep(ahead);
+			}
 			if (stop) return;
 		}
 	}
@@ -129,6 +143,7 @@ public class Program
 			case "event": PhotonCloud.RaiseEventFrom(string.Join(" ", a.Take(a.Length - 1)), byte.Parse(a[a.Length - 1]), null); break;
 			case "screen": afterFrame.Add(Screen); break;
 			case "world": afterFrame.Add(World); break;
+			case "sky": afterFrame.Add(Sky); break;
 			case "sounds": afterFrame.Add(Sounds); break;
 			default: output.WriteLine("unknown command: " + verb + " " + rest); break;
 		}
@@ -181,9 +196,31 @@ public class Program
 			Character c = g.GetComponent<Character>();
 			AIState ai = g.GetComponent<AIState>();
 			string form = c.Inputs.IsTurning ? "Turning" : c.Inputs.IsHuman ? "Human" : c.Inputs.IsLycan ? "Lycan" : "-";
-			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,-8} {1,-7} {2} speed {3:F2} {4}", c.PlayerName, form, g.transform.position, c.MoveSpeed,
-				ai == null ? "player" : "AI " + (ai.state == null ? "-" : ai.state.GetType().Name)));
+			Renderer model = g.GetComponentInChildren<Renderer>();
+			string shader = model == null ? "-" : model.material.shader.name;
+			string colour = c.Inputs.IsTurning ? " colour " + c.TurningGameObject.GetComponentInChildren<ParticleSystem>().startColor : "";
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,-8} {1,-7} {2} speed {3:F2} {4}, shader {5}{6}", c.PlayerName, form, g.transform.position, c.MoveSpeed,
+				ai == null ? "player" : "AI " + (ai.state == null ? "-" : ai.state.GetType().Name), shader, colour));
 		}
+		List<BearTrap> traps = Engine.Live<BearTrap>().ToList();
+		output.WriteLine("  traps " + traps.Count + string.Concat(traps.Select(t => " " + t.transform.position)));
+	}
+
+	/// <summary>The skybox the sky scripts set, the sun's light, the turn of "rot", and the moon or sun that Cycles shows.</summary>
+	void Sky()
+	{
+		Material sky = RenderSettings.skybox;
+		GameObject rot = GameObject.Find("rot");
+		if (sky == null || rot == null)
+		{
+			output.WriteLine("sky: none in this scene");
+			return;
+		}
+		GameObject shown = GameObject.Find("SkyMoon(Clone)") ?? GameObject.Find("SkySun(Clone)");
+		Func<string, string> texture = property => sky.GetTexture(property) == null ? "-" : sky.GetTexture(property).name;
+		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "sky at {0:F2}s: skybox {1}, _FrontTex {2}, _FrontTex2 {3}, _Blend {4:F2}, sun light {5:F2}, rot {6}, in the sky {7} at {8}",
+			Time.time, sky.name, texture("_FrontTex"), texture("_FrontTex2"), sky.GetFloat("_Blend"), rot.transform.Find("Sun").GetComponent<Light>().intensity,
+			rot.transform.eulerAngles, shown == null ? "-" : shown.name, shown == null ? "-" : shown.transform.position.ToString()));
 	}
 
 	void Sounds()
