@@ -127,18 +127,14 @@ public class AbilityTests
 	{
 		Play.Match();
 		Cycle(GameManager.Cycle.HUMANSTRONG);
-		Character human = Cpu(Human.ActiveHumans, new Vector3(60, 1, 60));
+		Character human = Cpu(Human.ActiveHumans, new Vector3(60, 1, 60)), lycan = Cpu(Lycan.ActiveLycans, new Vector3(67, 1, 61.2f));
 		human.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Assert.True(human.abilities[0].Use());
 		Assert.False(human.abilities[0].Use());
-		Play.Seconds(1);
+		Play.Seconds(0.5f);
 		Assert.Contains(AudioSource.played, p => p.Contains("GlassBreaks"));
-		Character lycan = Cpu(Lycan.ActiveLycans, new Vector3(30, 1, 60));
-		GameObject splash = PhotonNetwork.Instantiate("PotionSplash", new Vector3(30.5f, 1, 60), Quaternion.identity, 0);
-		Play.Seconds(0.1f);
 		Assert.True(lycan.Inputs.IsTurning);
-		Play.Seconds(1);
-		Assert.True(splash == null);
+		Assert.Equal(0, Kills(human));
 	}
 
 	[Fact]

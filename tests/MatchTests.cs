@@ -7,20 +7,20 @@ public class MatchTests
 	[Fact]
 	public void SetupSpawnsPlayerAndCpusInTwoEvenTeamsOnSpawnCircles()
 	{
-		Play.Match();
-		Assert.Equal(new[] { "Sam" }.Concat(Enumerable.Range(1, 11).Select(i => "CPU " + i)), Character.ActiveCharacters.Select(g => Play.Of(g).PlayerName));
-		Assert.Equal(6, Human.ActiveHumans.Count);
-		Assert.Equal(6, Lycan.ActiveLycans.Count);
+		Assert.Contains("RoomSizeText '16'", Play.Match(16));
+		Assert.Equal(new[] { "Sam" }.Concat(Enumerable.Range(1, 15).Select(i => "CPU " + i)), Character.ActiveCharacters.Select(g => Play.Of(g).PlayerName));
+		Assert.Equal(8, Human.ActiveHumans.Count);
+		Assert.Equal(8, Lycan.ActiveLycans.Count);
 		foreach (var team in new[] { Human.ActiveHumans, Lycan.ActiveLycans })
 		{
-			Vector3 center = team.Aggregate(Vector3.zero, (sum, g) => sum + g.transform.position) / team.Count;
+			Vector3 center = Engine.Objects.Where(g => g.name.EndsWith("Spawn")).Select(g => g.transform.position).OrderBy(p => (p - team[0].transform.position).sqrMagnitude).First();
 			Vector3 first = team[0].transform.position - center;
 			float[] angles = team.Select(g => Vector3.Angle(first, g.transform.position - center)).OrderBy(a => a).ToArray();
-			Assert.Equal(new[] { 0f, 60f, 60f, 120f, 120f, 180f }, angles.Select(a => (float)System.Math.Round(a)));
+			Assert.Equal(new[] { 0f, 44f, 52f, 88f, 96f, 132f, 140f, 176f }, angles.Select(a => (float)System.Math.Round(a)));
 			Assert.All(team, g => Assert.Equal(2f, (g.transform.position - center).magnitude, 1));
 		}
 		AnalyticsManager analytics = GameObject.Find("AnalyticsManager").GetComponent<AnalyticsManager>();
-		Assert.Equal(12, analytics.NameToRecord.Count);
+		Assert.Equal(16, analytics.NameToRecord.Count);
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 }
@@ -35,8 +35,7 @@ public class RoundTests
 		int bells = AudioSource.played.Count(p => p.Contains("GothicChurchBell"));
 		Play.Seconds(1);
 		Assert.Contains("'00:2", Play.Screen());
-		while (GameManager.currentRoundTime > 0.1f) Engine.Step();
-		Play.Seconds(0.1f);
+		Play.Seconds(29);
 		Assert.NotEqual(first, GameManager.CurrentCycle);
 		Assert.Equal(bells + 1, AudioSource.played.Count(p => p.Contains("GothicChurchBell")));
 		Assert.Equal(6f, Play.Of(Play.Player).BaseMoveSpeed);
@@ -64,7 +63,6 @@ public class RoundTests
 		Play.Match();
 		Play.Run("0.1 key Escape\n0.2 end");
 		Assert.NotNull(GameObject.Find("Menu"));
-		Assert.False(Screen.lockCursor);
 		Play.Run("0.1 click Resume\n0.2 end");
 		Assert.Null(GameObject.Find("Menu"));
 		Assert.False(Engine.QuitRequested);

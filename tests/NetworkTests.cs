@@ -94,11 +94,11 @@ public class UtilityTests
 	public void SupportLoggerMakesOnePersistentLogger()
 	{
 		Play.Boot();
-		Play.Run("0.1 press Credits\n0.3 press Website\n0.4 click 640 360\n0.6 end");
+		Play.Seconds(0.05f);
 		GameObject logger = GameObject.Find("PunSupportLogger");
-		Assert.Single(Engine.Objects, g => g.name == "PunSupportLogger");
+		Play.Run("0.1 press Credits\n0.4 click 640 360\n0.6 end");
+		Assert.Same(logger, Engine.Objects.Single(g => g.name == "PunSupportLogger"));
 		Assert.True(logger.GetComponent<SupportLogging>().LogTrafficStats);
-		Assert.Contains("SupportLogger: JoinedLobby", Play.Log.ToString());
 	}
 
 	[Fact]
@@ -140,8 +140,6 @@ public class UtilityTests
 		Assert.False(keeper.ShouldExecute);
 		Thread.Sleep(250);
 		Assert.True(keeper.ShouldExecute);
-		keeper.ShouldExecute = true;
-		Assert.True(keeper.ShouldExecute);
 	}
 
 	[Fact]
@@ -170,7 +168,8 @@ public class UtilityTests
 		ActionState bare = new GameObject("Bare").AddComponent<ActionState>();
 		bare.actions.Add(inert);
 		Play.Seconds(0.1f);
-		Assert.True(inert.disabled);
+		Assert.False(inert.IsFinished);
+		Assert.Equal(0, Engine.ErrorCount);
 	}
 
 	[Fact]

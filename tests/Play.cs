@@ -37,12 +37,13 @@ static class Play
 		for (float t = 0; t < seconds - 1e-4f; t += Engine.FrameStep) Engine.Step();
 	}
 
-	/// <summary>From the lobby into a started match of the given size.</summary>
-	public static void Match(int size = 12)
+	/// <summary>From the lobby into a started match of the given size; returns what the host printed, with the lobby's screen.</summary>
+	public static string Match(int size = 12)
 	{
 		Boot();
-		Run("0.1 slider RoomSize " + size / 2 + "\n0.2 type PlayerName Sam\n0.2 type RoomName Den\n0.3 press CreateGame\n0.5 click Start\n1.8 end");
+		string output = Run("0.1 slider RoomSize " + size / 2 + "\n0.2 type PlayerName Sam\n0.2 type RoomName Den\n0.2 screen\n0.3 press CreateGame\n0.5 click Start\n1.8 end");
 		Assert.Equal("Game", Application.loadedLevelName);
+		return output;
 	}
 
 	public static GameObject Player { get { return Character.ActiveCharacters.First(g => g.GetComponent<PlayerControlled>() != null); } }
