@@ -26,8 +26,8 @@ namespace Photon
 	}
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
-public enum PeerState { PeerCreated, Connecting, ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving, Disconnected }
+public enum PhotonTargets { All, AllBuffered }
+public enum PeerState { PeerCreated, Connecting, JoinedLobby, Joined }
 public delegate void EventCallback(byte eventCode, object content, int senderId);
 
 public class PhotonPlayer
@@ -61,7 +61,6 @@ public class Room : RoomInfo
 	public bool visible = true, open = true;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal PhotonPlayer master;
-	internal readonly List<string> buffered = new List<string>();
 	public override int playerCount { get { return players.Count; } }
 }
 
@@ -96,16 +95,10 @@ public class PhotonStream
 	int next;
 	public readonly bool isWriting;
 	public PhotonStream(bool write, object[] incoming) { isWriting = write; data = incoming == null ? new List<object>() : new List<object>(incoming); }
-	public bool isReading { get { return !isWriting; } }
-	public int Count { get { return data.Count; } }
 	public object[] ToArray() { return data.ToArray(); }
-	public void SendNext(object value) { data.Add(value); }
-	public object ReceiveNext() { return data[next++]; }
 	void Value<T>(ref T value) { if (isWriting) data.Add(value); else value = (T)data[next++]; }
 	public void Serialize(ref bool value) { Value(ref value); }
-	public void Serialize(ref int value) { Value(ref value); }
 	public void Serialize(ref float value) { Value(ref value); }
-	public void Serialize(ref string value) { Value(ref value); }
 	public void Serialize(ref Vector3 value) { Value(ref value); }
 	public void Serialize(ref Quaternion value) { Value(ref value); }
 }
@@ -121,11 +114,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		if (!PhotonNetwork.InRoom("RPC " + methodName)) return;
-		if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer)
-			if (PhotonNetwork.room != null) PhotonNetwork.room.buffered.Add(viewID + " " + methodName);
-		bool local = target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered && (target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient);
-		if (local) Execute(methodName, parameters);
+		if (PhotonNetwork.InRoom("RPC " + methodName)) Execute(methodName, parameters);
 	}
 
 	/// <summary>To one player: runs here only when that player is the local one.</summary>

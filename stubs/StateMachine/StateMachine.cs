@@ -58,7 +58,6 @@ namespace StateMachine
 	public class ActionState : UnityEngine.MonoBehaviour
 	{
 		public List<StateAction> actions = new List<StateAction>();
-		public bool AllFinished { get { return actions.All(a => a.IsFinished); } }
 		void Start()
 		{
 			foreach (StateAction a in actions) { a.owner = gameObject; a.OnEnter(); }

@@ -275,7 +275,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (t.Assembly != typeof(Engine).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
@@ -299,7 +299,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine { owner = owner };
-			c.stack.Push(routine);
+			c.routine = routine;
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -310,14 +310,10 @@ namespace UnityEngine
 			c.frame = frame;
 			try
 			{
-				while (c.stack.Count > 0)
+				if (c.routine.MoveNext())
 				{
-					IEnumerator top = c.stack.Peek();
-					if (!top.MoveNext()) { c.stack.Pop(); continue; }
-					IEnumerator nested = top.Current as IEnumerator;
-					if (nested != null) { c.stack.Push(nested); continue; }
-					WaitForSeconds w = top.Current as WaitForSeconds;
-					c.wait = w != null ? (object)(Time.time + w.seconds) : top.Current;
+					WaitForSeconds w = c.routine.Current as WaitForSeconds;
+					c.wait = w != null ? (object)(Time.time + w.seconds) : c.routine.Current;
 					return;
 				}
 			}
@@ -329,7 +325,7 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object wait;
 		internal bool done;
 		internal int frame;
@@ -338,8 +334,6 @@ namespace UnityEngine
 			if (wait is float) return Time.time >= (float)wait - 1e-4f;
 			AsyncOperation op = wait as AsyncOperation;
 			if (op != null) return op.isDone;
-			Coroutine other = wait as Coroutine;
-			if (other != null) return other.done;
 			return frame < Engine.frame;
 		}
 	}
@@ -381,7 +375,6 @@ namespace UnityEngine
 
 		public static KeyCode Parse(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name.Replace(" ", ""), true); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter }
 	public enum TextClipping { Overflow, Clip }
 
 	public class Font : Object { }

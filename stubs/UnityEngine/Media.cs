@@ -25,7 +25,6 @@ namespace UnityEngine
 			startedAt = Time.time;
 			played.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0,7:F2} {1} at {2} volume {3:F2}{4}", Time.time, clip != null ? clip.name : "(no clip)", transform.position, volume, loop ? " looped" : ""));
 		}
-		public void Stop() { startedAt = -1f; }
 	}
 
 	public class Shader : Object
@@ -63,7 +62,6 @@ namespace UnityEngine
 		}
 		public Material material { get { return materials.FirstOrDefault(); } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class ParticleSystem : Component
@@ -97,11 +95,10 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		[NonSerialized] public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 		public int PlayCount { get; private set; }
 		public int State { get; private set; }
-		public void SetFloat(string name, float value) { Values[name] = value; }
-		public void SetBool(string name, bool value) { Values[name] = value; }
+		public void SetFloat(string name, float value) { }
+		public void SetBool(string name, bool value) { }
 		public void Play(int stateNameHash) { State = stateNameHash; PlayCount++; }
 	}
 }

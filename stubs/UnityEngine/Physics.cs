@@ -72,27 +72,24 @@ namespace UnityEngine
 		}
 	}
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0, Below = 4 }
 
 	public class ControllerColliderHit
 	{
 		public Collider collider;
 		public Vector3 point, normal;
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class CharacterController : Collider
 	{
 		public float radius = 0.5f, height = 2f;
 		public bool isGrounded { get; private set; }
-		public Vector3 velocity { get; private set; }
 		internal override void Segment(out Vector3 low, out Vector3 high, out float r) { Upright(radius, height, out low, out high); r = radius; }
 
 		/// <summary>Moves, then stands the lower sphere on any solid box it sinks into and reports the hit.</summary>
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position += motion;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			isGrounded = false;
 			Vector3 low, high; float r;
 			Segment(out low, out high, out r);
@@ -114,7 +111,7 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public Vector3 velocity;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public bool freezeRotation;
 		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 	}
 
@@ -123,7 +120,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 point, normal;
 		public float distance;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -151,9 +147,9 @@ namespace UnityEngine
 			Vector3[] middle = new Vector3[live.Count];
 			float[] extent = new float[live.Count];
 			for (int i = 0; i < live.Count; i++) live[i].Bounds(out middle[i], out extent[i]);
-			foreach (Rigidbody body in Engine.Live<Rigidbody>().Where(b => !b.isKinematic).ToList())
+			foreach (Rigidbody body in Engine.Live<Rigidbody>().ToList())
 			{
-				if (body.useGravity) body.velocity += gravity * dt;
+				body.velocity += gravity * dt;
 				body.transform.position += body.velocity * dt;
 				Collider own = body.GetComponent<Collider>();
 				if (own == null) continue;

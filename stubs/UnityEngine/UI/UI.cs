@@ -27,7 +27,6 @@ namespace UnityEngine.UI
 	public class InputField : Behaviour
 	{
 		public string value = "";
-		public string text { get { return value; } set { this.value = value; } }
 	}
 
 	public class Button : Behaviour
