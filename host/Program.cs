@@ -25,11 +25,20 @@ public class Program
 		foreach (string raw in script.Split('\n'))
 		{
 			string line = raw.Trim();
-			if (line.Length == 0 || line.StartsWith("#")) continue;
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
 			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			float t;
-			if (words.Length < 2 || !float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out t)) output.WriteLine("skipped line: " + line);
-			else lines.Add(words);
+			if (words.Length < 2 || !float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out t))
+			{
+				output.WriteLine("skipped line: " + line);
+			}
+			else
+			{
+				lines.Add(words);
+			}
 		}
 		lines = lines.OrderBy(w => float.Parse(w[0], CultureInfo.InvariantCulture)).ToList();
 	}
@@ -42,10 +51,22 @@ public class Program
 		string file = null;
 		for (int i = 0; i < args.Length; i++)
 		{
-			if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
-			else if (args[i] == "--lobby" && i + 1 < args.Length) alternative = args[++i] == "alt";
-			else if (args[i] == "--realtime") realTime = true;
-			else file = args[i];
+			if (args[i] == "--seed" && i + 1 < args.Length)
+			{
+				seed = int.Parse(args[++i]);
+			}
+			else if (args[i] == "--lobby" && i + 1 < args.Length)
+			{
+				alternative = args[++i] == "alt";
+			}
+			else if (args[i] == "--realtime")
+			{
+				realTime = true;
+			}
+			else
+			{
+				file = args[i];
+			}
 		}
 		string script = file == null ? Console.In.ReadToEnd() : File.ReadAllText(file);
 		Program host = new Program(script, Console.Out);
@@ -64,23 +85,43 @@ public class Program
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!Engine.QuitRequested && (next < lines.Count || later.Count > 0))
 		{
-			foreach (KeyValuePair<float, Action> due in later.Where(l => l.Key <= Time.time + 1e-4f).ToList()) { later.Remove(due); due.Value(); }
+			foreach (KeyValuePair<float, Action> due in later.Where(l => l.Key <= Time.time + 1e-4f).ToList())
+			{
+				later.Remove(due);
+				due.Value();
+			}
 			List<Action> afterFrame = new List<Action>();
 			while (next < lines.Count && float.Parse(lines[next][0], CultureInfo.InvariantCulture) <= Time.time + 1e-4f)
 			{
 				string[] w = lines[next++];
-				if (w[1] == "end") { stop = true; continue; }
-				try { Apply(w[1], w.Skip(2).ToArray(), afterFrame); }
-				catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) { output.WriteLine("skipped line: " + string.Join(" ", w) + " (" + e.Message + ")"); }
+				if (w[1] == "end")
+				{
+					stop = true;
+					continue;
+				}
+				try
+				{
+					Apply(w[1], w.Skip(2).ToArray(), afterFrame);
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+				{
+					output.WriteLine("skipped line: " + string.Join(" ", w) + " (" + e.Message + ")");
+				}
 			}
 			Engine.Step();
-			foreach (Action a in afterFrame) a();
+			foreach (Action a in afterFrame)
+			{
+				a();
+			}
 			int ahead = (int)((Time.time - startTime) * 1000 - clock.ElapsedMilliseconds);
 			if (RealTime && ahead > 0)
 			{
 				Thread.Sleep(ahead);
 			}
-			if (stop) return;
+			if (stop)
+			{
+				return;
+			}
 		}
 	}
 
@@ -89,7 +130,14 @@ public class Program
 	/// <summary>A uGUI element shows only while the canvas above it is enabled.</summary>
 	static bool OnScreen(Component c)
 	{
-		for (Transform t = c.transform; t != null; t = t.parent) { Canvas canvas = t.GetComponent<Canvas>(); if (canvas != null && !canvas.enabled) return false; }
+		for (Transform t = c.transform; t != null; t = t.parent)
+		{
+			Canvas canvas = t.GetComponent<Canvas>();
+			if (canvas != null && !canvas.enabled)
+			{
+				return false;
+			}
+		}
 		return !(c is Behaviour) || ((Behaviour)c).enabled;
 	}
 
@@ -101,21 +149,51 @@ public class Program
 			case "type":
 				InputField field = Named<InputField>(a[0]);
 				string text = string.Join(" ", a.Skip(1));
-				if (field != null) field.value = text;
-				else if (a[0] == "TextField" || a[0] == "PasswordField") GUI.Typed[a[0]] = text;
-				else output.WriteLine("no input field " + a[0]);
+				if (field != null)
+				{
+					field.value = text;
+				}
+				else if (a[0] == "TextField" || a[0] == "PasswordField")
+				{
+					GUI.Typed[a[0]] = text;
+				}
+				else
+				{
+					output.WriteLine("no input field " + a[0]);
+				}
 				break;
 			case "press":
 				Button button = Named<Button>(a[0]);
-				if (button != null) button.onClick.Invoke(); else output.WriteLine("no button " + a[0]);
+				if (button != null)
+				{
+					button.onClick.Invoke();
+				}
+				else
+				{
+					output.WriteLine("no button " + a[0]);
+				}
 				break;
 			case "button":
 				GUI.Clicked = rest;
-				afterFrame.Add(() => { if (GUI.Clicked != null) output.WriteLine("no button '" + rest + "' on screen"); GUI.Clicked = null; });
+				afterFrame.Add(() =>
+				{
+					if (GUI.Clicked != null)
+					{
+						output.WriteLine("no button '" + rest + "' on screen");
+					}
+					GUI.Clicked = null;
+				});
 				break;
 			case "slider":
 				Slider slider = Named<Slider>(a[0]);
-				if (slider != null) slider.value = Number(a[1]); else output.WriteLine("no slider " + a[0]);
+				if (slider != null)
+				{
+					slider.value = Number(a[1]);
+				}
+				else
+				{
+					output.WriteLine("no slider " + a[0]);
+				}
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(Number(a[0]), Number(a[1]), 0);
@@ -135,17 +213,38 @@ public class Program
 				int n = Array.FindIndex(a, w => char.IsDigit(w[w.Length - 1]));
 				string axis = string.Join(" ", a.Take(n));
 				Input.SetAxis(axis, Number(a[n]));
-				if (a.Length > n + 1) later.Add(new KeyValuePair<float, Action>(Time.time + Number(a[n + 1]), () => Input.SetAxis(axis, 0)));
+				if (a.Length > n + 1)
+				{
+					later.Add(new KeyValuePair<float, Action>(Time.time + Number(a[n + 1]), () => Input.SetAxis(axis, 0)));
+				}
 				break;
-			case "room": PhotonCloud.AddRoom(a[0], a.Skip(1).ToArray()); break;
-			case "join": PhotonCloud.Join(rest); break;
-			case "leave": PhotonCloud.Leave(rest); break;
-			case "event": PhotonCloud.RaiseEventFrom(string.Join(" ", a.Take(a.Length - 1)), byte.Parse(a[a.Length - 1]), null); break;
-			case "screen": afterFrame.Add(Screen); break;
-			case "world": afterFrame.Add(World); break;
-			case "sky": afterFrame.Add(Sky); break;
-			case "sounds": afterFrame.Add(Sounds); break;
-			default: output.WriteLine("unknown command: " + verb + " " + rest); break;
+			case "room":
+				PhotonCloud.AddRoom(a[0], a.Skip(1).ToArray());
+				break;
+			case "join":
+				PhotonCloud.Join(rest);
+				break;
+			case "leave":
+				PhotonCloud.Leave(rest);
+				break;
+			case "event":
+				PhotonCloud.RaiseEventFrom(string.Join(" ", a.Take(a.Length - 1)), byte.Parse(a[a.Length - 1]), null);
+				break;
+			case "screen":
+				afterFrame.Add(Screen);
+				break;
+			case "world":
+				afterFrame.Add(World);
+				break;
+			case "sky":
+				afterFrame.Add(Sky);
+				break;
+			case "sounds":
+				afterFrame.Add(Sounds);
+				break;
+			default:
+				output.WriteLine("unknown command: " + verb + " " + rest);
+				break;
 		}
 	}
 
@@ -153,12 +252,19 @@ public class Program
 	void Click(string[] a)
 	{
 		float x;
-		if (a.Length == 2 && float.TryParse(a[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)) Input.mousePosition = new Vector3(x, Number(a[1]), 0);
+		if (a.Length == 2 && float.TryParse(a[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+		{
+			Input.mousePosition = new Vector3(x, Number(a[1]), 0);
+		}
 		else
 		{
 			string label = string.Join(" ", a);
 			GUITexture target = Engine.Live<GUITexture>().FirstOrDefault(g => g.name == label || g.GetComponentsInChildren<GUIText>().Any(t => t.text == label));
-			if (target == null) { output.WriteLine("no button " + label + " on screen"); return; }
+			if (target == null)
+			{
+				output.WriteLine("no button " + label + " on screen");
+				return;
+			}
 			Rect r = target.ScreenRect;
 			Input.mousePosition = new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0);
 		}
@@ -167,22 +273,44 @@ public class Program
 		Camera cam = Camera.main;
 		RaycastHit hit;
 		if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
+		{
 			hit.collider.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	void Screen()
 	{
 		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "screen at {0:F2}s (scene {1}):", Time.time, Application.loadedLevelName));
-		foreach (GUIItem item in GUI.Drawn) output.WriteLine("  GUI " + item);
+		foreach (GUIItem item in GUI.Drawn)
+		{
+			output.WriteLine("  GUI " + item);
+		}
 		foreach (GUIText t in Engine.Live<GUIText>().Where(t => t.enabled && t.text != ""))
+		{
 			output.WriteLine("  GUIText " + (t.transform.parent != null ? t.transform.parent.name + "/" : "") + t.name + " '" + t.text + "'");
-		foreach (GUITexture t in Engine.Live<GUITexture>().Where(t => t.enabled)) output.WriteLine("  GUITexture " + t.name + " " + t.ScreenRect);
+		}
+		foreach (GUITexture t in Engine.Live<GUITexture>().Where(t => t.enabled))
+		{
+			output.WriteLine("  GUITexture " + t.name + " " + t.ScreenRect);
+		}
 		foreach (Behaviour b in Engine.Live<Behaviour>().Where(OnScreen))
 		{
-			if (b is InputField) output.WriteLine("  uGUI InputField " + b.name + " '" + ((InputField)b).value + "'");
-			else if (b is Button) output.WriteLine("  uGUI Button " + b.name);
-			else if (b is Slider) output.WriteLine("  uGUI Slider " + b.name + " " + ((Slider)b).value);
-			else if (b is Text) output.WriteLine("  uGUI Text " + b.name + " '" + ((Text)b).text + "'");
+			if (b is InputField)
+			{
+				output.WriteLine("  uGUI InputField " + b.name + " '" + ((InputField)b).value + "'");
+			}
+			else if (b is Button)
+			{
+				output.WriteLine("  uGUI Button " + b.name);
+			}
+			else if (b is Slider)
+			{
+				output.WriteLine("  uGUI Slider " + b.name + " " + ((Slider)b).value);
+			}
+			else if (b is Text)
+			{
+				output.WriteLine("  uGUI Text " + b.name + " '" + ((Text)b).text + "'");
+			}
 		}
 	}
 
@@ -226,7 +354,10 @@ public class Program
 	void Sounds()
 	{
 		output.WriteLine("sounds since last time:");
-		foreach (string s in AudioSource.played.Skip(soundsShown)) output.WriteLine("  " + s);
+		foreach (string s in AudioSource.played.Skip(soundsShown))
+		{
+			output.WriteLine("  " + s);
+		}
 		soundsShown = AudioSource.played.Count;
 	}
 }

@@ -70,7 +70,10 @@ public class AbilityTests
 	{
 		Play.Match();
 		Character sam = Play.Of(Play.Player);
-		if (sam.Inputs.IsHuman) { Play.Run("0.1 click 10 10\n0.2 key T\n3.5 end"); }
+		if (sam.Inputs.IsHuman)
+		{
+			Play.Run("0.1 click 10 10\n0.2 key T\n3.5 end");
+		}
 		Assert.True(sam.Inputs.IsLycan);
 		Play.Run("0.1 click 10 10\n0.2 key Mouse1\n0.4 end");
 		Material skin = Human.ActiveHumans[0].GetComponentInChildren<Renderer>().materials[0];
@@ -142,7 +145,10 @@ public class AbilityTests
 	{
 		Play.Match();
 		Character human = Cpu(Human.ActiveHumans, new Vector3(60, 1, 60));
-		foreach (GameObject cpu in Character.ActiveCharacters.Where(g => g.GetComponent<AIControlled>() != null)) Play.Still(cpu);
+		foreach (GameObject cpu in Character.ActiveCharacters.Where(g => g.GetComponent<AIControlled>() != null))
+		{
+			Play.Still(cpu);
+		}
 		PlaceTrap traps = (PlaceTrap)human.abilities[1];
 		Assert.True(traps.Use());
 		Assert.False(traps.Use());
@@ -159,7 +165,11 @@ public class AbilityTests
 		Assert.Equal(0f, lycan.MoveSpeed);
 		Play.Seconds(4);
 		Assert.Equal(lycan.BaseMoveSpeed, lycan.MoveSpeed);
-		for (int i = 0; i < 3; i++) { Play.Seconds(2.1f); Assert.True(traps.Use()); }
+		for (int i = 0; i < 3; i++)
+		{
+			Play.Seconds(2.1f);
+			Assert.True(traps.Use());
+		}
 		Assert.Equal(0, traps.numTraps);
 		Play.Seconds(2.1f);
 		Assert.False(traps.Use());

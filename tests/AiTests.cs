@@ -51,7 +51,10 @@ public class AiTests
 		Assert.IsType<DoNothing>(root.evaluate(lycan));
 		Play.Of(lycan).TurningGameObject.SetActive(false);
 		Play.Seconds(0.1f);
-		foreach (GameObject h in Human.ActiveHumans.ToList()) Play.Of(h).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		foreach (GameObject h in Human.ActiveHumans.ToList())
+		{
+			Play.Of(h).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		}
 		Play.Seconds(0.1f);
 		GameManager.CurrentCycle = GameManager.Cycle.LYCANSTRONG;
 		GameManager.currentRoundTime = 20;

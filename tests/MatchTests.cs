@@ -46,7 +46,9 @@ public class RoundTests
 	{
 		Play.Match();
 		foreach (GameObject lycan in Lycan.ActiveLycans.ToList())
+		{
 			Play.Of(lycan).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		}
 		Play.Seconds(3.5f);
 		Assert.Equal(12, Human.ActiveHumans.Count);
 		Assert.StartsWith("Humans Won. Match Starts in ", GameObject.Find("RoundCounter").guiText.text);

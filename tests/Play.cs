@@ -34,7 +34,10 @@ static class Play
 
 	public static void Seconds(float seconds)
 	{
-		for (float t = 0; t < seconds - 1e-4f; t += Engine.FrameStep) Engine.Step();
+		for (float t = 0; t < seconds - 1e-4f; t += Engine.FrameStep)
+		{
+			Engine.Step();
+		}
 	}
 
 	/// <summary>From the lobby into a started match of the given size; returns what the host printed, with the lobby's screen.</summary>

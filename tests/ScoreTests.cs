@@ -12,7 +12,11 @@ public class ScoreTests
 	{
 		Play.Match();
 		AnalyticsManager analytics = GameObject.Find("AnalyticsManager").GetComponent<AnalyticsManager>();
-		analytics.OnKill("CPU 3"); analytics.OnKill("CPU 3"); analytics.OnKill("CPU 5"); analytics.OnDeath("CPU 5"); analytics.OnDeath("Sam");
+		analytics.OnKill("CPU 3");
+		analytics.OnKill("CPU 3");
+		analytics.OnKill("CPU 5");
+		analytics.OnDeath("CPU 5");
+		analytics.OnDeath("Sam");
 		Play.Run("0.1 hold Tab 1\n0.2 end");
 		List<string> cells = GUI.Drawn.Select(i => i.Text).Where(t => t != null).ToList();
 		Assert.Contains("Highest Kill Streak", cells);
@@ -28,7 +32,9 @@ public class ScoreTests
 	public void RecordCountsRatioStreaksAndLongestLife()
 	{
 		AnalyticsRecord record = new AnalyticsRecord();
-		record.OnKill(); record.OnKill(); record.OnKill();
+		record.OnKill();
+		record.OnKill();
+		record.OnKill();
 		Assert.Equal(3f, record.KDR);
 		record.OnDeath();
 		record.OnKill();
@@ -48,12 +54,29 @@ public class ScoreTests
 	public void ScoreboardOrdersByRatioThenKillsThenDeathsThenStreak()
 	{
 		AnalyticsManager analytics = new GameObject("Scores").AddComponent<AnalyticsManager>();
-		foreach (string name in new[] { "a", "b", "c", "d", "e", "x" }) analytics.OnRoundStart(name);
-		analytics.OnKill("a"); analytics.OnKill("a"); analytics.OnDeath("a");
-		analytics.OnKill("b"); analytics.OnKill("b"); analytics.OnKill("b"); analytics.OnKill("b"); analytics.OnDeath("b"); analytics.OnDeath("b");
-		analytics.OnKill("c"); analytics.OnKill("c"); analytics.OnDeath("c"); analytics.OnKill("c"); analytics.OnKill("c"); analytics.OnDeath("c");
-		analytics.OnKill("d"); analytics.OnDeath("d");
-		analytics.OnKill("x"); analytics.OnKill("x");
+		foreach (string name in new[] { "a", "b", "c", "d", "e", "x" })
+		{
+			analytics.OnRoundStart(name);
+		}
+		analytics.OnKill("a");
+		analytics.OnKill("a");
+		analytics.OnDeath("a");
+		analytics.OnKill("b");
+		analytics.OnKill("b");
+		analytics.OnKill("b");
+		analytics.OnKill("b");
+		analytics.OnDeath("b");
+		analytics.OnDeath("b");
+		analytics.OnKill("c");
+		analytics.OnKill("c");
+		analytics.OnDeath("c");
+		analytics.OnKill("c");
+		analytics.OnKill("c");
+		analytics.OnDeath("c");
+		analytics.OnKill("d");
+		analytics.OnDeath("d");
+		analytics.OnKill("x");
+		analytics.OnKill("x");
 		ScoreBoard board = new ScoreBoard();
 		board.SetFromAnalytics(analytics);
 		Assert.Equal(new[] { "b", "c", "x", "a", "d", "e" }, board.SortedScores().Select(r => r.Name));

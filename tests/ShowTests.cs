@@ -16,7 +16,10 @@ public class ShowTests
 		Play.Match();
 		Play.Seconds(0.1f);
 		Assert.Equal(150f, Drawn("humanTeamBar").Rect.width);
-		foreach (GameObject lycan in Lycan.ActiveLycans.Where(g => g.GetComponent<AIControlled>() != null).Take(4).ToList()) Play.Of(lycan).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		foreach (GameObject lycan in Lycan.ActiveLycans.Where(g => g.GetComponent<AIControlled>() != null).Take(4).ToList())
+		{
+			Play.Of(lycan).Inputs.photonView.RPC("SetInputBoolean", PhotonTargets.All, "IsTurning", true);
+		}
 		Play.Seconds(0.1f);
 		Assert.Equal(-50f, GUI.Drawn.First(i => i.Texture == "redBar").Rect.width);
 		GameManager.CurrentCycle = GameManager.Cycle.LYCANSTRONG;

@@ -50,7 +50,10 @@ namespace StateMachine
 		public override void OnEnter()
 		{
 			animator = owner != null ? owner.GetComponent<Animator>() : null;
-			if (animator == null) disabled = true;
+			if (animator == null)
+			{
+				disabled = true;
+			}
 		}
 	}
 
@@ -60,11 +63,21 @@ namespace StateMachine
 		public List<StateAction> actions = new List<StateAction>();
 		void Start()
 		{
-			foreach (StateAction a in actions) { a.owner = gameObject; a.OnEnter(); }
+			foreach (StateAction a in actions)
+			{
+				a.owner = gameObject;
+				a.OnEnter();
+			}
 		}
 		void Update()
 		{
-			foreach (StateAction a in actions) if (!a.IsFinished && !a.disabled) a.OnUpdate();
+			foreach (StateAction a in actions)
+			{
+				if (!a.IsFinished && !a.disabled)
+				{
+					a.OnUpdate();
+				}
+			}
 		}
 	}
 }

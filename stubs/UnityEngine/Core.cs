@@ -27,7 +27,11 @@ namespace UnityEngine
 	{
 		internal bool destroyed;
 		string objectName;
-		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public virtual string name
+		{
+			get { return objectName; }
+			set { objectName = value; }
+		}
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
@@ -42,7 +46,10 @@ namespace UnityEngine
 		/// <summary>Destroyed at the end of the frame in which the delay runs out.</summary>
 		public static void Destroy(Object obj, float t = 0f)
 		{
-			if (!IsNull(obj)) Engine.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if (!IsNull(obj))
+			{
+				Engine.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			}
 		}
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -83,34 +90,57 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (destroyed || !selfActive) return false;
+				if (destroyed || !selfActive)
+				{
+					return false;
+				}
 				Transform p = transform.parentT;
 				return p == null ? !isAsset : p.gameObject.activeInHierarchy;
 			}
 		}
 		public void SetActive(bool value)
 		{
-			if (value == selfActive) return;
+			if (value == selfActive)
+			{
+				return;
+			}
 			bool was = activeInHierarchy;
 			selfActive = value;
-			if (was != activeInHierarchy) Engine.Activate(this, !was);
+			if (was != activeInHierarchy)
+			{
+				Engine.Activate(this, !was);
+			}
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+			{
+				if (GetComponent(r.m_Type0) == null)
+				{
+					AddComponent(r.m_Type0);
+				}
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Behaviour b = c as Behaviour;
-			if (b != null && activeInHierarchy && Engine.loading == 0) Engine.Wake(b);
+			if (b != null && activeInHierarchy && Engine.loading == 0)
+			{
+				Engine.Wake(b);
+			}
 			return c;
 		}
 
 		public Component GetComponent(Type type)
 		{
-			foreach (Component c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			foreach (Component c in comps)
+			{
+				if (!c.destroyed && type.IsInstanceOfType(c))
+				{
+					return c;
+				}
+			}
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -124,22 +154,36 @@ namespace UnityEngine
 		}
 		static void Collect<T>(GameObject g, bool includeInactive, List<T> found)
 		{
-			if (!includeInactive && !g.activeInHierarchy) return;
+			if (!includeInactive && !g.activeInHierarchy)
+			{
+				return;
+			}
 			found.AddRange(g.GetComponents<T>());
-			foreach (Transform t in g.transform.children) Collect(t.gameObject, includeInactive, found);
+			foreach (Transform t in g.transform.children)
+			{
+				Collect(t.gameObject, includeInactive, found);
+			}
 		}
 
 		/// <summary>Calls the method on every script of this object, enabled or not, as Unity does.</summary>
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
-			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>()) received |= Engine.Call(b, methodName, value, true);
+			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+			{
+				received |= Engine.Call(b, methodName, value, true);
+			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
 		}
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			for (Transform t = transform; t != null; t = t.parentT) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+			for (Transform t = transform; t != null; t = t.parentT)
+			{
+				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		public static GameObject Find(string name)
@@ -157,8 +201,16 @@ namespace UnityEngine
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
+		public string tag
+		{
+			get { return go.tag; }
+			set { go.tag = value; }
+		}
+		public override string name
+		{
+			get { return go.name; }
+			set { go.name = value; }
+		}
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
@@ -182,10 +234,16 @@ namespace UnityEngine
 			get { return isEnabled; }
 			set
 			{
-				if (value == isEnabled) return;
+				if (value == isEnabled)
+				{
+					return;
+				}
 				isEnabled = value;
 				MonoBehaviour m = this as MonoBehaviour;
-				if (m != null && awoken && gameObject.activeInHierarchy && !destroyed) Engine.Call(m, value ? "OnEnable" : "OnDisable", null, false);
+				if (m != null && awoken && gameObject.activeInHierarchy && !destroyed)
+				{
+					Engine.Call(m, value ? "OnEnable" : "OnDisable", null, false);
+				}
 			}
 		}
 	}
@@ -194,7 +252,16 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, false).Invoke(this, null)); }
-		public void StopAllCoroutines() { Engine.coroutines.ForEach(c => { if (c.owner == this) c.done = true; }); }
+		public void StopAllCoroutines()
+		{
+			Engine.coroutines.ForEach(c =>
+			{
+				if (c.owner == this)
+				{
+					c.done = true;
+				}
+			});
+		}
 	}
 
 	public class Transform : Component
@@ -211,11 +278,19 @@ namespace UnityEngine
 			get { return parentT; }
 			set
 			{
-				Vector3 p = position; Quaternion r = rotation;
-				if (parentT != null) parentT.children.Remove(this);
+				Vector3 p = position;
+				Quaternion r = rotation;
+				if (parentT != null)
+				{
+					parentT.children.Remove(this);
+				}
 				parentT = value;
-				if (value != null) value.children.Add(this);
-				position = p; rotation = r;
+				if (value != null)
+				{
+					value.children.Add(this);
+				}
+				position = p;
+				rotation = r;
 			}
 		}
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
@@ -229,8 +304,16 @@ namespace UnityEngine
 			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -244,7 +327,10 @@ namespace UnityEngine
 			foreach (string part in path.Split('/'))
 			{
 				t = t.children.FirstOrDefault(c => c.gameObject.name == part);
-				if (t == null) return null;
+				if (t == null)
+				{
+					return null;
+				}
 			}
 			return t;
 		}

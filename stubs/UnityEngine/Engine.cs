@@ -34,20 +34,45 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, string name, Action build) { scenes.Add(Tuple.Create(index, name, build)); }
 		/// <summary>An asset object outside every scene, loadable by Resources.Load under this path.</summary>
-		public static GameObject Prefab(string path) { GameObject g = Asset(path); assets[path] = g; return g; }
-		public static GameObject Asset(string name) { GameObject g = new GameObject(name); g.isAsset = true; return g; }
+		public static GameObject Prefab(string path)
+		{
+			GameObject g = Asset(path);
+			assets[path] = g;
+			return g;
+		}
+		public static GameObject Asset(string name)
+		{
+			GameObject g = new GameObject(name);
+			g.isAsset = true;
+			return g;
+		}
 		public static void RegisterFolder(string folder, Object[] items) { folders[folder] = items; }
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => g.activeInHierarchy); } }
 		public static IEnumerable<T> Live<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy); }
 
 		public static void Reset(int seed)
 		{
-			objects.Clear(); components.Clear(); pendingDestroy.Clear(); coroutines.Clear(); assets.Clear(); folders.Clear(); scenes.Clear(); OpenedUrls.Clear();
-			loading = frame = 0; sceneToLoad = null; sceneLoadOperation = null; QuitRequested = false; ErrorCount = 0;
+			objects.Clear();
+			components.Clear();
+			pendingDestroy.Clear();
+			coroutines.Clear();
+			assets.Clear();
+			folders.Clear();
+			scenes.Clear();
+			OpenedUrls.Clear();
+			loading = frame = 0;
+			sceneToLoad = null;
+			sceneLoadOperation = null;
+			QuitRequested = false;
+			ErrorCount = 0;
 			BeforeFrame = AfterUpdate = null;
 			Time.time = Time.deltaTime = Time.levelStart = 0f;
-			Input.Clear(); GUI.Clear(); AudioSource.played.Clear();
-			Screen.lockCursor = false; RenderSettings.skybox = null; Application.loadedLevel = -1;
+			Input.Clear();
+			GUI.Clear();
+			AudioSource.played.Clear();
+			Screen.lockCursor = false;
+			RenderSettings.skybox = null;
+			Application.loadedLevel = -1;
 			Random.seed = seed;
 		}
 
@@ -56,24 +81,69 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime = FrameStep;
 			Time.time += FrameStep;
-			if (BeforeFrame != null) BeforeFrame();
+			if (BeforeFrame != null)
+			{
+				BeforeFrame();
+			}
 			List<MonoBehaviour> live = components.OfType<MonoBehaviour>().Where(Alive).ToList();
 			foreach (MonoBehaviour b in live)
-				if (!b.started && Alive(b)) { b.started = true; Call(b, "Start", null, false); }
+			{
+				if (!b.started && Alive(b))
+				{
+					b.started = true;
+					Call(b, "Start", null, false);
+				}
+			}
 			Physics.Step(FrameStep);
-			foreach (MonoBehaviour b in live) if (b.started && Alive(b)) Call(b, "Update", null, false);
+			foreach (MonoBehaviour b in live)
+			{
+				if (b.started && Alive(b))
+				{
+					Call(b, "Update", null, false);
+				}
+			}
 			foreach (Coroutine c in coroutines.ToList())
 			{
-				if (c.done) continue;
-				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
-				else if (c.Ready()) Advance(c);
+				if (c.done)
+				{
+					continue;
+				}
+				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy)
+				{
+					c.done = true;
+				}
+				else if (c.Ready())
+				{
+					Advance(c);
+				}
 			}
 			coroutines.RemoveAll(c => c.done);
-			foreach (NavMeshAgent a in Live<NavMeshAgent>().ToList()) if (a.enabled) a.Tick();
-			if (AfterUpdate != null) AfterUpdate();
-			foreach (MonoBehaviour b in live) if (b.started && Alive(b)) Call(b, "LateUpdate", null, false);
+			foreach (NavMeshAgent a in Live<NavMeshAgent>().ToList())
+			{
+				if (a.enabled)
+				{
+					a.Tick();
+				}
+			}
+			if (AfterUpdate != null)
+			{
+				AfterUpdate();
+			}
+			foreach (MonoBehaviour b in live)
+			{
+				if (b.started && Alive(b))
+				{
+					Call(b, "LateUpdate", null, false);
+				}
+			}
 			GUI.Clear();
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(Alive).ToList()) if (b.started && Alive(b)) Call(b, "OnGUI", null, false);
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(Alive).ToList())
+			{
+				if (b.started && Alive(b))
+				{
+					Call(b, "OnGUI", null, false);
+				}
+			}
 			EndOfFrame();
 		}
 
@@ -88,7 +158,10 @@ namespace UnityEngine
 			{
 				Tuple<int, string, Action> s = sceneToLoad;
 				sceneToLoad = null;
-				foreach (GameObject g in objects.Where(g => g.transform.parentT == null && !g.keep && !g.isAsset && !g.destroyed).ToList()) DestroyNow(g);
+				foreach (GameObject g in objects.Where(g => g.transform.parentT == null && !g.keep && !g.isAsset && !g.destroyed).ToList())
+				{
+					DestroyNow(g);
+				}
 				Application.loadedLevel = s.Item1;
 				Application.loadedLevelName = s.Item2;
 				Time.levelStart = Time.time;
@@ -96,8 +169,22 @@ namespace UnityEngine
 				loading++;
 				s.Item3();
 				loading--;
-				foreach (GameObject g in objects.Skip(first).ToList()) if (g.activeInHierarchy) foreach (Behaviour b in g.comps.OfType<Behaviour>().ToList()) Wake(b);
-				if (sceneLoadOperation != null) { sceneLoadOperation.progress = 1f; sceneLoadOperation.isDone = true; sceneLoadOperation = null; }
+				foreach (GameObject g in objects.Skip(first).ToList())
+				{
+					if (g.activeInHierarchy)
+					{
+						foreach (Behaviour b in g.comps.OfType<Behaviour>().ToList())
+						{
+							Wake(b);
+						}
+					}
+				}
+				if (sceneLoadOperation != null)
+				{
+					sceneLoadOperation.progress = 1f;
+					sceneLoadOperation.isDone = true;
+					sceneLoadOperation = null;
+				}
 			}
 			Input.EndFrame();
 			objects.RemoveAll(g => g.destroyed);
@@ -123,7 +210,9 @@ namespace UnityEngine
 		internal static void Quit()
 		{
 			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy).ToList())
+			{
 				Call(b, "OnApplicationQuit", null, false);
+			}
 			QuitRequested = true;
 		}
 
@@ -132,7 +221,10 @@ namespace UnityEngine
 		{
 			Tuple<Type, string, bool> key = Tuple.Create(type, name, withArgument);
 			MethodInfo found;
-			if (methods.TryGetValue(key, out found)) return found;
+			if (methods.TryGetValue(key, out found))
+			{
+				return found;
+			}
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				MethodInfo[] all = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name).ToArray();
@@ -144,7 +236,10 @@ namespace UnityEngine
 		internal static bool Call(MonoBehaviour b, string name, object argument, bool withArgument)
 		{
 			MethodInfo m = Method(b.GetType(), name, withArgument);
-			if (m == null) return false;
+			if (m == null)
+			{
+				return false;
+			}
 			Invoke(b, m, m.GetParameters().Length == 0 ? null : new object[] { argument });
 			return true;
 		}
@@ -156,10 +251,16 @@ namespace UnityEngine
 			{
 				object result = m.Invoke(b, args);
 				IEnumerator routine = result as IEnumerator;
-				if (routine != null) b.StartCoroutine(routine);
+				if (routine != null)
+				{
+					b.StartCoroutine(routine);
+				}
 				return result;
 			}
-			catch (TargetInvocationException e) { LogException(b.GetType().Name + "." + m.Name, e.InnerException); }
+			catch (TargetInvocationException e)
+			{
+				LogException(b.GetType().Name + "." + m.Name, e.InnerException);
+			}
 			return null;
 		}
 
@@ -174,60 +275,131 @@ namespace UnityEngine
 		internal static void Wake(Behaviour b)
 		{
 			MonoBehaviour m = b as MonoBehaviour;
-			if (!b.awoken) { b.awoken = true; if (m != null) Call(m, "Awake", null, false); }
-			if (m != null && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(m, "OnEnable", null, false);
+			if (!b.awoken)
+			{
+				b.awoken = true;
+				if (m != null)
+				{
+					Call(m, "Awake", null, false);
+				}
+			}
+			if (m != null && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
+			{
+				Call(m, "OnEnable", null, false);
+			}
 		}
 
 		static IEnumerable<GameObject> Tree(GameObject g, bool onlySelfActive)
 		{
 			yield return g;
 			foreach (Transform t in g.transform.children.ToList())
+			{
 				if (!onlySelfActive || t.gameObject.selfActive)
-					foreach (GameObject d in Tree(t.gameObject, onlySelfActive)) yield return d;
+				{
+					foreach (GameObject d in Tree(t.gameObject, onlySelfActive))
+					{
+						yield return d;
+					}
+				}
+			}
 		}
 
 		internal static void Activate(GameObject g, bool on)
 		{
-			if (loading > 0) return;
+			if (loading > 0)
+			{
+				return;
+			}
 			foreach (GameObject d in Tree(g, true).ToList())
+			{
 				foreach (Behaviour b in d.comps.OfType<Behaviour>().ToList())
 				{
-					if (on) Wake(b);
-					else if (b.awoken && b.enabled && b is MonoBehaviour) Call((MonoBehaviour)b, "OnDisable", null, false);
+					if (on)
+					{
+						Wake(b);
+					}
+					else if (b.awoken && b.enabled && b is MonoBehaviour)
+					{
+						Call((MonoBehaviour)b, "OnDisable", null, false);
+					}
 				}
-			if (!on) StopCoroutines(g);
+			}
+			if (!on)
+			{
+				StopCoroutines(g);
+			}
 		}
 
 		static void StopCoroutines(GameObject g)
 		{
 			HashSet<GameObject> tree = new HashSet<GameObject>(Tree(g, false));
-			foreach (Coroutine c in coroutines) if (tree.Contains(c.owner.gameObject)) c.done = true;
+			foreach (Coroutine c in coroutines)
+			{
+				if (tree.Contains(c.owner.gameObject))
+				{
+					c.done = true;
+				}
+			}
 		}
 
 		internal static void DestroyNow(Object o)
 		{
-			if (o.destroyed) return;
+			if (o.destroyed)
+			{
+				return;
+			}
 			GameObject g = o as GameObject;
 			if (g != null)
 			{
-				if (g.activeInHierarchy) { g.selfActive = false; Activate(g, false); }
+				if (g.activeInHierarchy)
+				{
+					g.selfActive = false;
+					Activate(g, false);
+				}
 				List<GameObject> tree = Tree(g, false).ToList();
 				foreach (GameObject d in tree)
-					foreach (MonoBehaviour b in d.comps.OfType<MonoBehaviour>().ToList()) if (b.awoken) Call(b, "OnDestroy", null, false);
+				{
+					foreach (MonoBehaviour b in d.comps.OfType<MonoBehaviour>().ToList())
+					{
+						if (b.awoken)
+						{
+							Call(b, "OnDestroy", null, false);
+						}
+					}
+				}
 				StopCoroutines(g);
-				foreach (GameObject d in tree) { d.destroyed = true; d.comps.ForEach(c => c.destroyed = true); }
-				if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
+				foreach (GameObject d in tree)
+				{
+					d.destroyed = true;
+					d.comps.ForEach(c => c.destroyed = true);
+				}
+				if (g.transform.parentT != null)
+				{
+					g.transform.parentT.children.Remove(g.transform);
+				}
 				return;
 			}
 			Component comp = (Component)o;
-			if (comp is Transform) return;
+			if (comp is Transform)
+			{
+				return;
+			}
 			MonoBehaviour mb = comp as MonoBehaviour;
 			if (mb != null && mb.awoken)
 			{
-				if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null, false);
+				if (mb.enabled && mb.gameObject.activeInHierarchy)
+				{
+					Call(mb, "OnDisable", null, false);
+				}
 				Call(mb, "OnDestroy", null, false);
 			}
-			foreach (Coroutine c in coroutines) if (c.owner == comp) c.done = true;
+			foreach (Coroutine c in coroutines)
+			{
+				if (c.owner == comp)
+				{
+					c.done = true;
+				}
+			}
 			comp.destroyed = true;
 			comp.gameObject.comps.Remove(comp);
 		}
@@ -240,12 +412,20 @@ namespace UnityEngine
 			loading++;
 			GameObject copy = CopyTree(source, null, map);
 			foreach (KeyValuePair<Object, Object> pair in map.ToList())
-				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+			{
+				if (pair.Key is Component && !(pair.Key is Transform))
+				{
+					CopyFields((Component)pair.Key, (Component)pair.Value, map);
+				}
+			}
 			loading--;
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position ?? source.transform.position;
 			copy.transform.rotation = rotation ?? source.transform.rotation;
-			if (loading == 0 && copy.activeInHierarchy) Activate(copy, true);
+			if (loading == 0 && copy.activeInHierarchy)
+			{
+				Activate(copy, true);
+			}
 			return map[original];
 		}
 
@@ -256,7 +436,11 @@ namespace UnityEngine
 			g.transform.localPosition = source.transform.localPosition;
 			g.transform.localRotation = source.transform.localRotation;
 			g.transform.localScale = source.transform.localScale;
-			if (parent != null) { g.transform.parentT = parent; parent.children.Add(g.transform); }
+			if (parent != null)
+			{
+				g.transform.parentT = parent;
+				parent.children.Add(g.transform);
+			}
 			map[source] = g;
 			map[source.transform] = g.transform;
 			foreach (Component c in source.comps.Where(c => !(c is Transform) && !c.destroyed))
@@ -265,7 +449,10 @@ namespace UnityEngine
 				g.Attach(n);
 				map[c] = n;
 			}
-			foreach (Transform child in source.transform.children) CopyTree(child.gameObject, g.transform, map);
+			foreach (Transform child in source.transform.children)
+			{
+				CopyTree(child.gameObject, g.transform, map);
+			}
 			return g;
 		}
 
@@ -273,25 +460,45 @@ namespace UnityEngine
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (t.Assembly != typeof(Engine).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false))
+					{
+						continue;
+					}
+					if (t.Assembly != typeof(Engine).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
+					{
+						continue;
+					}
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
+			}
 			Behaviour b = from as Behaviour;
-			if (b != null) ((Behaviour)to).enabled = b.enabled;
+			if (b != null)
+			{
+				((Behaviour)to).enabled = b.enabled;
+			}
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
 			Object mapped;
-			if (o != null && map.TryGetValue(o, out mapped)) return mapped;
+			if (o != null && map.TryGetValue(o, out mapped))
+			{
+				return mapped;
+			}
 			Array array = value as Array;
-			if (array == null) return value;
+			if (array == null)
+			{
+				return value;
+			}
 			Array copy = (Array)array.Clone();
-			for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+			for (int i = 0; i < copy.Length; i++)
+			{
+				copy.SetValue(Remap(copy.GetValue(i), map), i);
+			}
 			return copy;
 		}
 
@@ -317,7 +524,10 @@ namespace UnityEngine
 					return;
 				}
 			}
-			catch (Exception e) { LogException(c.owner.GetType().Name + " coroutine", e); }
+			catch (Exception e)
+			{
+				LogException(c.owner.GetType().Name + " coroutine", e);
+			}
 			c.done = true;
 		}
 	}
@@ -331,9 +541,15 @@ namespace UnityEngine
 		internal int frame;
 		internal bool Ready()
 		{
-			if (wait is float) return Time.time >= (float)wait - 1e-4f;
+			if (wait is float)
+			{
+				return Time.time >= (float)wait - 1e-4f;
+			}
 			AsyncOperation op = wait as AsyncOperation;
-			if (op != null) return op.isDone;
+			if (op != null)
+			{
+				return op.isDone;
+			}
 			return frame < Engine.frame;
 		}
 	}
@@ -379,13 +595,27 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
+		public static float GetAxis(string name)
+		{
+			float v;
+			return axes.TryGetValue(name, out v) ? v : 0f;
+		}
 
-		public static void Press(KeyCode key) { down.Add(key); held.Add(key); }
+		public static void Press(KeyCode key)
+		{
+			down.Add(key);
+			held.Add(key);
+		}
 		public static void Release(KeyCode key) { held.Remove(key); }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		internal static void EndFrame() { down.Clear(); }
-		internal static void Clear() { held.Clear(); down.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+		internal static void Clear()
+		{
+			held.Clear();
+			down.Clear();
+			axes.Clear();
+			mousePosition = Vector3.zero;
+		}
 	}
 
 	public static class Screen
@@ -403,8 +633,16 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { Engine.LoadScene(index, null); }
 		public static void LoadLevel(string name) { Engine.LoadScene(0, name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(index, null, true); }
-		public static void Quit() { Debug.Log("Application.Quit"); Engine.Quit(); }
-		public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			Engine.Quit();
+		}
+		public static void OpenURL(string url)
+		{
+			Engine.OpenedUrls.Add(url);
+			Debug.Log("OpenURL " + url);
+		}
 	}
 
 	public static class Debug
@@ -424,8 +662,14 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			Object found;
-			if (Engine.assets.TryGetValue(path, out found) && found is T) return (T)found;
-			if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object)) return null;
+			if (Engine.assets.TryGetValue(path, out found) && found is T)
+			{
+				return (T)found;
+			}
+			if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object))
+			{
+				return null;
+			}
 			T blank = (T)Activator.CreateInstance(typeof(T) == typeof(Texture) ? typeof(Texture2D) : typeof(T), true);
 			blank.name = path;
 			Engine.assets[path] = blank;

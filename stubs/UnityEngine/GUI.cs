@@ -62,7 +62,12 @@ namespace UnityEngine
 		internal static readonly Stack<Rect> areas = new Stack<Rect>();
 		internal static float cursorY;
 
-		internal static void Clear() { Drawn.Clear(); areas.Clear(); cursorY = 0; }
+		internal static void Clear()
+		{
+			Drawn.Clear();
+			areas.Clear();
+			cursorY = 0;
+		}
 
 		internal static GUIItem Record(string kind, Rect rect, string text, GUIStyle style, Texture texture = null)
 		{
@@ -74,7 +79,10 @@ namespace UnityEngine
 
 		internal static bool Press(string text)
 		{
-			if (Clicked == null || Clicked != text) return false;
+			if (Clicked == null || Clicked != text)
+			{
+				return false;
+			}
 			Clicked = null;
 			return true;
 		}
@@ -83,7 +91,11 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, style); }
 		public static void Label(Rect position, Texture image) { Record("Label", position, null, null, image); }
 		public static void Box(Rect position, GUIContent content) { Record("Box", position, content.text, null); }
-		public static bool Button(Rect position, string text) { Record("Button", position, text, null); return Press(text); }
+		public static bool Button(Rect position, string text)
+		{
+			Record("Button", position, text, null);
+			return Press(text);
+		}
 	}
 
 	public static class GUILayout
@@ -99,23 +111,49 @@ namespace UnityEngine
 
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption { width = width }; }
 		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption { width = width }; }
-		public static void BeginArea(Rect area) { GUI.areas.Push(area); GUI.cursorY = 0; }
+		public static void BeginArea(Rect area)
+		{
+			GUI.areas.Push(area);
+			GUI.cursorY = 0;
+		}
 		public static void BeginArea(Rect area, GUIStyle style) { BeginArea(area); }
-		public static void EndArea() { if (GUI.areas.Count > 0) GUI.areas.Pop(); GUI.cursorY = 0; }
+		public static void EndArea()
+		{
+			if (GUI.areas.Count > 0)
+			{
+				GUI.areas.Pop();
+			}
+			GUI.cursorY = 0;
+		}
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", Next(options), text, null); }
-		public static bool Button(string text, params GUILayoutOption[] options) { GUI.Record("Button", Next(options), text, null); return GUI.Press(text); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Button", Next(options), text, style); return GUI.Press(text); }
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			GUI.Record("Button", Next(options), text, null);
+			return GUI.Press(text);
+		}
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
+		{
+			GUI.Record("Button", Next(options), text, style);
+			return GUI.Press(text);
+		}
 
 		static string Field(string kind, string text, int maxLength, GUILayoutOption[] options, char mask)
 		{
 			string typed;
-			if (GUI.Typed.TryGetValue(kind, out typed)) { text = typed; GUI.Typed.Remove(kind); }
-			if (text.Length > maxLength) text = text.Substring(0, maxLength);
+			if (GUI.Typed.TryGetValue(kind, out typed))
+			{
+				text = typed;
+				GUI.Typed.Remove(kind);
+			}
+			if (text.Length > maxLength)
+			{
+				text = text.Substring(0, maxLength);
+			}
 			GUI.Record(kind, Next(options), mask == '\0' ? text : new string(mask, text.Length), null);
 			return text;
 		}

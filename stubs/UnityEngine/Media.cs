@@ -33,7 +33,10 @@ namespace UnityEngine
 		public static Shader Find(string name)
 		{
 			Shader s;
-			if (!known.TryGetValue(name, out s)) known[name] = s = new Shader { name = name };
+			if (!known.TryGetValue(name, out s))
+			{
+				known[name] = s = new Shader { name = name };
+			}
 			return s;
 		}
 	}
@@ -42,12 +45,29 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Material"; }
-		public Material(Material source) { name = source.name; shader = source.shader; values = new Dictionary<string, object>(source.values); }
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			name = shader != null ? shader.name : "Material";
+		}
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			values = new Dictionary<string, object>(source.values);
+		}
 		public void SetTexture(string property, Texture texture) { values[property] = texture; }
-		public Texture GetTexture(string property) { object v; return values.TryGetValue(property, out v) ? v as Texture : null; }
+		public Texture GetTexture(string property)
+		{
+			object v;
+			return values.TryGetValue(property, out v) ? v as Texture : null;
+		}
 		public void SetFloat(string property, float value) { values[property] = value; }
-		public float GetFloat(string property) { object v; return values.TryGetValue(property, out v) ? (float)v : 0f; }
+		public float GetFloat(string property)
+		{
+			object v;
+			return values.TryGetValue(property, out v) ? (float)v : 0f;
+		}
 	}
 
 	public class Renderer : Component
@@ -99,6 +119,10 @@ namespace UnityEngine
 		public int State { get; private set; }
 		public void SetFloat(string name, float value) { }
 		public void SetBool(string name, bool value) { }
-		public void Play(int stateNameHash) { State = stateNameHash; PlayCount++; }
+		public void Play(int stateNameHash)
+		{
+			State = stateNameHash;
+			PlayCount++;
+		}
 	}
 }

@@ -15,17 +15,23 @@ namespace UnityEngine
 		/// <summary>Signed distance from a world point to the surface (negative inside).</summary>
 		internal virtual float Distance(Vector3 p)
 		{
-			Vector3 a, b; float r;
+			Vector3 a, b;
+			float r;
 			Segment(out a, out b, out r);
 			return (p - new Vector3(a.x, Mathf.Clamp(p.y, a.y, b.y), a.z)).magnitude - r;
 		}
 		/// <summary>An upright segment and radius: the shape of spheres, capsules and controllers.</summary>
-		internal virtual void Segment(out Vector3 low, out Vector3 high, out float radius) { low = high = transform.position + center; radius = 0f; }
+		internal virtual void Segment(out Vector3 low, out Vector3 high, out float radius)
+		{
+			low = high = transform.position + center;
+			radius = 0f;
+		}
 		internal void Upright(float radius, float height, out Vector3 low, out Vector3 high)
 		{
 			Vector3 c = transform.position + center;
 			float half = Mathf.Max(0f, height / 2f - radius);
-			low = c - Vector3.up * half; high = c + Vector3.up * half;
+			low = c - Vector3.up * half;
+			high = c + Vector3.up * half;
 		}
 		internal Vector3 Normal(Vector3 p)
 		{
@@ -38,10 +44,17 @@ namespace UnityEngine
 		internal void Bounds(out Vector3 middle, out float extent)
 		{
 			BoxCollider box = this as BoxCollider;
-			if (box != null) { middle = transform.position + transform.rotation * center; extent = box.size.magnitude / 2; return; }
-			Vector3 a, b; float r;
+			if (box != null)
+			{
+				middle = transform.position + transform.rotation * center;
+				extent = box.size.magnitude / 2;
+				return;
+			}
+			Vector3 a, b;
+			float r;
 			Segment(out a, out b, out r);
-			middle = (a + b) / 2; extent = (b - a).magnitude / 2 + r;
+			middle = (a + b) / 2;
+			extent = (b - a).magnitude / 2 + r;
 		}
 		internal bool Solid { get { return !isTrigger && this is BoxCollider && GetComponent<Rigidbody>() == null; } }
 		internal bool Moving { get { return GetComponent<Rigidbody>() != null || GetComponent<CharacterController>() != null; } }
@@ -50,13 +63,21 @@ namespace UnityEngine
 	public class SphereCollider : Collider
 	{
 		public float radius = 0.5f;
-		internal override void Segment(out Vector3 low, out Vector3 high, out float r) { low = high = transform.position + center; r = radius; }
+		internal override void Segment(out Vector3 low, out Vector3 high, out float r)
+		{
+			low = high = transform.position + center;
+			r = radius;
+		}
 	}
 
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f, height = 2f;
-		internal override void Segment(out Vector3 low, out Vector3 high, out float r) { Upright(radius, height, out low, out high); r = radius; }
+		internal override void Segment(out Vector3 low, out Vector3 high, out float r)
+		{
+			Upright(radius, height, out low, out high);
+			r = radius;
+		}
 	}
 
 	public class BoxCollider : Collider
@@ -84,23 +105,41 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f, height = 2f;
 		public bool isGrounded { get; private set; }
-		internal override void Segment(out Vector3 low, out Vector3 high, out float r) { Upright(radius, height, out low, out high); r = radius; }
+		internal override void Segment(out Vector3 low, out Vector3 high, out float r)
+		{
+			Upright(radius, height, out low, out high);
+			r = radius;
+		}
 
 		/// <summary>Moves, then stands the lower sphere on any solid box it sinks into and reports the hit.</summary>
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position += motion;
 			isGrounded = false;
-			Vector3 low, high; float r;
+			Vector3 low, high;
+			float r;
 			Segment(out low, out high, out r);
 			foreach (Collider box in Physics.Ground())
 			{
-				if (box.destroyed || box.gameObject == gameObject) continue;
+				if (box.destroyed || box.gameObject == gameObject)
+				{
+					continue;
+				}
 				float d = box.Distance(low) - r;
-				if (d >= 0.01f) continue;
+				if (d >= 0.01f)
+				{
+					continue;
+				}
 				Vector3 n = box.Normal(low);
-				if (d < 0) { transform.position += n * -d; low += n * -d; }
-				if (n.y > 0.1f) isGrounded = true;
+				if (d < 0)
+				{
+					transform.position += n * -d;
+					low += n * -d;
+				}
+				if (n.y > 0.1f)
+				{
+					isGrounded = true;
+				}
 				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = box, normal = n, point = low - n * r }, SendMessageOptions.DontRequireReceiver);
 			}
 			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
@@ -135,7 +174,11 @@ namespace UnityEngine
 		/// <summary>The solid boxes, gathered once a frame.</summary>
 		internal static List<Collider> Ground()
 		{
-			if (groundFrame != Engine.frame) { ground = Live().Where(c => c.Solid).ToList(); groundFrame = Engine.frame; }
+			if (groundFrame != Engine.frame)
+			{
+				ground = Live().Where(c => c.Solid).ToList();
+				groundFrame = Engine.frame;
+			}
 			return ground;
 		}
 
@@ -146,19 +189,29 @@ namespace UnityEngine
 			HashSet<Collider> moving = new HashSet<Collider>(live.Where(c => c.Moving)), present = new HashSet<Collider>(live);
 			Vector3[] middle = new Vector3[live.Count];
 			float[] extent = new float[live.Count];
-			for (int i = 0; i < live.Count; i++) live[i].Bounds(out middle[i], out extent[i]);
+			for (int i = 0; i < live.Count; i++)
+			{
+				live[i].Bounds(out middle[i], out extent[i]);
+			}
 			foreach (Rigidbody body in Engine.Live<Rigidbody>().ToList())
 			{
 				body.velocity += gravity * dt;
 				body.transform.position += body.velocity * dt;
 				Collider own = body.GetComponent<Collider>();
-				if (own == null) continue;
+				if (own == null)
+				{
+					continue;
+				}
 				foreach (Collider s in solid)
 				{
-					Vector3 low, high; float r;
+					Vector3 low, high;
+					float r;
 					own.Segment(out low, out high, out r);
 					float d = s.Distance(low) - r;
-					if (d >= 0) continue;
+					if (d >= 0)
+					{
+						continue;
+					}
 					Vector3 n = s.Normal(low);
 					body.transform.position += n * -d;
 					body.velocity -= n * Mathf.Min(0f, Vector3.Dot(body.velocity, n));
@@ -167,41 +220,78 @@ namespace UnityEngine
 			Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
 			int[] order = Enumerable.Range(0, live.Count).OrderBy(k => middle[k].x - extent[k]).ToArray();
 			for (int oi = 0; oi < order.Length; oi++)
+			{
 				for (int oj = oi + 1; oj < order.Length && middle[order[oj]].x - extent[order[oj]] <= middle[order[oi]].x + extent[order[oi]]; oj++)
 				{
 					int i = order[oi], j = order[oj];
 					Collider a = live[i], b = live[j];
-					if (!(a.isTrigger || b.isTrigger) || !(moving.Contains(a) || moving.Contains(b)) || a.gameObject == b.gameObject) continue;
-					if ((middle[i] - middle[j]).sqrMagnitude > (extent[i] + extent[j] + 0.01f) * (extent[i] + extent[j] + 0.01f) || !Overlap(a, b)) continue;
+					if (!(a.isTrigger || b.isTrigger) || !(moving.Contains(a) || moving.Contains(b)) || a.gameObject == b.gameObject)
+					{
+						continue;
+					}
+					if ((middle[i] - middle[j]).sqrMagnitude > (extent[i] + extent[j] + 0.01f) * (extent[i] + extent[j] + 0.01f) || !Overlap(a, b))
+					{
+						continue;
+					}
 					long key = ((long)Math.Min(a.id, b.id) << 32) | (long)Math.Max(a.id, b.id);
 					now[key] = new[] { a, b };
 					Send(touching.ContainsKey(key) ? "OnTriggerStay" : "OnTriggerEnter", a, b);
 				}
+			}
 			foreach (KeyValuePair<long, Collider[]> old in touching)
-				if (!now.ContainsKey(old.Key) && present.Contains(old.Value[0]) && present.Contains(old.Value[1])) Send("OnTriggerExit", old.Value[0], old.Value[1]);
+			{
+				if (!now.ContainsKey(old.Key) && present.Contains(old.Value[0]) && present.Contains(old.Value[1]))
+				{
+					Send("OnTriggerExit", old.Value[0], old.Value[1]);
+				}
+			}
 			touching.Clear();
-			foreach (KeyValuePair<long, Collider[]> pair in now) touching[pair.Key] = pair.Value;
+			foreach (KeyValuePair<long, Collider[]> pair in now)
+			{
+				touching[pair.Key] = pair.Value;
+			}
 		}
 
 		static void Send(string message, Collider a, Collider b)
 		{
-			if (!a.destroyed && !b.destroyed) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
-			if (!a.destroyed && !b.destroyed) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+			if (!a.destroyed && !b.destroyed)
+			{
+				a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+			}
+			if (!a.destroyed && !b.destroyed)
+			{
+				b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		internal static bool Overlap(Collider a, Collider b)
 		{
 			if (a is BoxCollider && b is BoxCollider)
+			{
 				return a.Distance(b.transform.position + b.center) <= 0 || b.Distance(a.transform.position + a.center) <= 0;
-			if (a is BoxCollider) { Collider t = a; a = b; b = t; }
-			Vector3 low, high; float r;
+			}
+			if (a is BoxCollider)
+			{
+				Collider t = a;
+				a = b;
+				b = t;
+			}
+			Vector3 low, high;
+			float r;
 			a.Segment(out low, out high, out r);
 			if (b is BoxCollider)
 			{
-				for (int k = 0; k <= 4; k++) if (b.Distance(Vector3.Lerp(low, high, k / 4f)) - r <= 1e-3f) return true;
+				for (int k = 0; k <= 4; k++)
+				{
+					if (b.Distance(Vector3.Lerp(low, high, k / 4f)) - r <= 1e-3f)
+					{
+						return true;
+					}
+				}
 				return false;
 			}
-			Vector3 low2, high2; float r2;
+			Vector3 low2, high2;
+			float r2;
 			b.Segment(out low2, out high2, out r2);
 			float gap = Mathf.Max(0f, Mathf.Max(low.y - high2.y, low2.y - high.y));
 			float dx = low.x - low2.x, dz = low.z - low2.z;
@@ -258,7 +348,10 @@ namespace UnityEngine
 		{
 			RaycastHit ground;
 			hit = new NavMeshHit();
-			if (!Physics.Trace(sourcePosition + Vector3.up * maxDistance, -Vector3.up, out ground, 2 * maxDistance, c => c.Solid)) return false;
+			if (!Physics.Trace(sourcePosition + Vector3.up * maxDistance, -Vector3.up, out ground, 2 * maxDistance, c => c.Solid))
+			{
+				return false;
+			}
 			hit = new NavMeshHit { position = ground.point, hit = true, distance = Mathf.Abs(ground.point.y - sourcePosition.y) };
 			return hit.distance <= maxDistance;
 		}
@@ -273,15 +366,28 @@ namespace UnityEngine
 		public Vector3 velocity { get; private set; }
 		public bool hasPath { get; private set; }
 		Vector3 target;
-		public Vector3 destination { get { return target; } set { SetDestination(value); } }
-		public bool SetDestination(Vector3 point) { target = point; hasPath = true; return true; }
+		public Vector3 destination
+		{
+			get { return target; }
+			set { SetDestination(value); }
+		}
+		public bool SetDestination(Vector3 point)
+		{
+			target = point;
+			hasPath = true;
+			return true;
+		}
 
 		internal void Tick()
 		{
 			Vector3 to = target - transform.position;
 			to.y = 0;
 			float distance = to.magnitude;
-			if (!hasPath || distance <= Mathf.Max(stoppingDistance, 1e-3f)) { velocity = Vector3.zero; return; }
+			if (!hasPath || distance <= Mathf.Max(stoppingDistance, 1e-3f))
+			{
+				velocity = Vector3.zero;
+				return;
+			}
 			velocity = to / distance * speed;
 			transform.position += to / distance * Mathf.Min(speed * Time.deltaTime, distance);
 			transform.rotation = Quaternion.Euler(0, (float)Math.Atan2(to.x, to.z) * Mathf.Rad2Deg, 0);

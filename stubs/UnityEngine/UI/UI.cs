@@ -13,7 +13,13 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		public void Invoke()
+		{
+			foreach (UnityAction a in listeners.ToArray())
+			{
+				a();
+			}
+		}
 	}
 }
 
@@ -43,7 +49,11 @@ namespace UnityEngine.UI
 		public float value
 		{
 			get { return current; }
-			set { float v = Mathf.Clamp(value, minValue, maxValue); current = wholeNumbers ? (float)System.Math.Round(v) : v; }
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				current = wholeNumbers ? (float)System.Math.Round(v) : v;
+			}
 		}
 	}
 }
