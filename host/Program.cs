@@ -113,10 +113,9 @@ public class Program
 			{
 				a();
 			}
-			int ahead = (int)((Time.time - startTime) * 1000 - clock.ElapsedMilliseconds);
-			if (RealTime && ahead > 0)
+			if (RealTime)
 			{
-				Thread.Sleep(ahead);
+				Thread.Sleep(Math.Max(0, (int)((Time.time - startTime) * 1000 - clock.ElapsedMilliseconds)));
 			}
 			if (stop)
 			{
