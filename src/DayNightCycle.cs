@@ -62,7 +62,7 @@ public class DayNightCycle : MonoBehaviour
 
         sunObject.GetComponent<Light>().intensity = 0f;
 
-        currentRound = GameManager.CurrentCycle;
+        currentRound = GameManager.Cycle.LYCANSTRONG;
 
         changeOccurrence = 60.0f;
 

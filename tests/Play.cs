@@ -11,11 +11,11 @@ static class Play
 {
 	public static StringWriter Log;
 
-	public static void Boot(bool alternativeLobby = false)
+	public static void Boot(bool alternativeLobby = false, int seed = 1)
 	{
 		Log = new StringWriter();
 		Engine.Out = Log;
-		Scenes.Boot(1, alternativeLobby);
+		Scenes.Boot(seed, alternativeLobby);
 	}
 
 	/// <summary>Runs a host input script whose times count from now; returns what the host printed.</summary>
@@ -40,10 +40,10 @@ static class Play
 		}
 	}
 
-	/// <summary>From the lobby into a started match of the given size; returns what the host printed, with the lobby's screen.</summary>
-	public static string Match(int size = 12)
+	/// <summary>From the lobby into a started match of the given size, with the random generator seeded; returns what the host printed, with the lobby's screen.</summary>
+	public static string Match(int size = 12, int seed = 1)
 	{
-		Boot();
+		Boot(false, seed);
 		string output = Run("0.1 slider RoomSize " + size / 2 + "\n0.2 type PlayerName Sam\n0.2 type RoomName Den\n0.2 screen\n0.3 press CreateGame\n0.5 click Start\n1.8 end");
 		Assert.Equal("Game", Application.loadedLevelName);
 		return output;

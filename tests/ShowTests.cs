@@ -57,16 +57,15 @@ public class ShowTests
 	[Fact]
 	public void SkyStepsTexturesAndFollowsTheCycle()
 	{
-		Play.Match();
+		// Seed 3 opens the match in HUMANSTRONG: the day shows from the first frame.
+		Play.Match(12, 3);
+		Assert.Equal(GameManager.Cycle.HUMANSTRONG, GameManager.CurrentCycle);
 		Material sky = RenderSettings.skybox;
-		Texture front = sky.GetTexture("_FrontTex");
-		Play.Seconds(2.6f);
-		Assert.NotSame(front, sky.GetTexture("_FrontTex"));
+		Play.Seconds(3.1f);
+		Assert.Equal("dynamic_sky/front/11", sky.GetTexture("_FrontTex").name);
 		Assert.True(sky.GetFloat("_Blend") > 0f);
 		Light sun = GameObject.Find("Sun").GetComponent<Light>();
 		Cycles cycles = GameObject.Find("Cycles").GetComponent<Cycles>();
-		GameObject.Find("GameManager").GetPhotonView().RPC("switchCycle", PhotonTargets.All, true);
-		Play.Seconds(3.1f);
 		Assert.Equal(1f, sun.intensity, 2);
 		Assert.Same(cycles.dayTime, RenderSettings.skybox);
 		Assert.NotNull(GameObject.Find("SkySun(Clone)"));
