@@ -324,8 +324,8 @@ public class Program
 			AIState ai = g.GetComponent<AIState>();
 			string form = c.Inputs.IsTurning ? "Turning" : c.Inputs.IsHuman ? "Human" : c.Inputs.IsLycan ? "Lycan" : "-";
 			Renderer model = g.GetComponentInChildren<Renderer>();
-			string shader = model == null ? "-" : model.material.shader.name;
-			string colour = c.Inputs.IsTurning ? " colour " + c.TurningGameObject.GetComponentInChildren<ParticleSystem>().startColor : "";
+			string shader = model == null || model.material.shader == null ? "-" : model.material.shader.name;
+			string colour = c.TurningGameObject.activeInHierarchy ? " colour " + c.TurningGameObject.GetComponentInChildren<ParticleSystem>().startColor : "";
 			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,-8} {1,-7} {2} speed {3:F2} {4}, shader {5}{6}", c.PlayerName, form, g.transform.position, c.MoveSpeed,
 				ai == null ? "player" : "AI " + (ai.state == null ? "-" : ai.state.GetType().Name), shader, colour));
 		}
