@@ -26,6 +26,8 @@ public class Character : Photon.MonoBehaviour
 	private float lycanSprintTimeSinceLastPlayedSound = 1000.0f;
 	private float lycanJumpTimeSinceLastPlayedSound = 1000.0f;
 	private float humanJumpTimeSinceLastPlayedSound = 1000.0f;
+	private bool wasGrounded = true;
+	private Vector3 lastPosition;
 
 	/// <summary>
 	/// Holds root objects; entries are added in Start and nothing in Character removes them.
@@ -265,19 +267,22 @@ public class Character : Photon.MonoBehaviour
 		
         direction.y = currentYSpeed;
 
-		if (!Controller.isGrounded && Inputs.Jump && direction.y > 0f) {
+		// isGrounded still holds the last move's result, so the character has just landed when it
+		// is grounded after a move that ended in the air.
+		if (Controller.isGrounded && !wasGrounded) {
 			if (jumpTimeSinceLastPlayedSound > jumpTimeBetweenSounds) {
 				SoundManager.playLandedOnTheGround( this.gameObject.transform.position );
 				jumpTimeSinceLastPlayedSound  = 0.0f;
 			}
 		}
+		wasGrounded = Controller.isGrounded;
 		if (autoRotate)
         {
             if (direction.x != 0 || direction.z != 0)
             {
-                // Vector3.Angle is unsigned, so this always turns to the right by the angle
-                // between facing and movement.
-                this.transform.Rotate(0.0f, Vector3.Angle(this.transform.forward, new Vector3(direction.x, 0, direction.z)), 0.0f);				
+                // Vector3.Angle is unsigned; the cross product's y gives the side, so this turns
+                // left or right to face the movement.
+                this.transform.Rotate(0.0f, Vector3.Angle(this.transform.forward, new Vector3(direction.x, 0, direction.z)) * Mathf.Sign(Vector3.Cross(this.transform.forward, direction).y), 0.0f);				
             }
         }
 
@@ -309,15 +314,17 @@ public class Character : Photon.MonoBehaviour
         Controller.Move(direction * Time.deltaTime * MoveSpeed);
 
 
-		// The footstep sound depends on speed, not on input, so it plays on the ground even when
-		// standing still.
-		if (Controller.isGrounded && MoveSpeed > 0f )
+		// The footstep sound needs speed and a step across the ground since the last frame (CPUs
+		// are moved by their agent), so it is silent while standing still.
+		Vector3 stepped = transform.position - lastPosition;
+		if (Controller.isGrounded && MoveSpeed > 0f && (stepped.x != 0f || stepped.z != 0f))
 		{
 			if (walkTimeSinceLastPlayedSound > walkTimeBetweenSounds) {
 				SoundManager.playFootStepsOnGround( this.gameObject.transform.position );
 				walkTimeSinceLastPlayedSound = 0.0f;
 			}
 		}
+		lastPosition = transform.position;
 		walkTimeSinceLastPlayedSound  += Time.deltaTime;
 		jumpTimeSinceLastPlayedSound  += Time.deltaTime;
 		lycanJumpTimeSinceLastPlayedSound  += Time.deltaTime;
@@ -463,9 +470,9 @@ public class Character : Photon.MonoBehaviour
 		Vector3 dirSpawnToCenter = center - position;
 		dirSpawnToCenter.Normalize();
 
-		// Unsigned angle again: always turns right, so the spawn facing depends on the current
-		// rotation.
-		this.transform.Rotate(0.0f, Vector3.Angle(this.transform.forward, new Vector3(dirSpawnToCenter.x, 0, dirSpawnToCenter.z)), 0.0f);
+		// Unsigned angle again, turned toward the side the cross product gives, so the character
+		// faces the center.
+		this.transform.Rotate(0.0f, Vector3.Angle(this.transform.forward, new Vector3(dirSpawnToCenter.x, 0, dirSpawnToCenter.z)) * Mathf.Sign(Vector3.Cross(this.transform.forward, dirSpawnToCenter).y), 0.0f);
 
     }
 	

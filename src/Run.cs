@@ -119,7 +119,7 @@ public class Run : PathingState
 
     /// <summary>
     /// Prefers the nearest hiding place within 15 degrees of facing, then within 30, then within
-    /// 45; with none in any band it picks one at random without storing it.
+    /// 45; with none in any band it picks one at random. The pick is stored either way.
     /// </summary>
     Vector3 findSafePlace()
     {
@@ -196,6 +196,7 @@ public class Run : PathingState
             {
                 int rand = UnityEngine.Random.Range(0, int.MaxValue);
                 int rand2 = rand % HidingPlaces.hidingPlaces.Length;
+                AIData[global::AIData.hidingPlace] = HidingPlaces.hidingPlaces[rand2];
                 return HidingPlaces.hidingPlaces[rand2];
             }
 

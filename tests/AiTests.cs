@@ -8,7 +8,7 @@ public class AiTests
 	static GameObject Cpu(System.Collections.Generic.List<GameObject> team) { return team.First(g => g.GetComponent<AIControlled>() != null); }
 
 	[Fact]
-	public void CpusPickStatesAndMoveAtTheirCharactersSpeed()
+	public void CpusPickStatesMoveAtTheirCharactersSpeedTurnTheShortWayAndKeepAHidingPlace()
 	{
 		Play.Match();
 		Play.Seconds(8);
@@ -18,6 +18,21 @@ public class AiTests
 		Assert.DoesNotContain("StartingState", states);
 		GameObject cpu = Cpu(Human.ActiveHumans.Concat(Lycan.ActiveLycans).ToList());
 		Assert.Equal(Play.Of(cpu).MoveSpeed * 1.15f, cpu.GetComponent<NavMeshAgent>().speed, 3);
+		cpu.transform.rotation = Quaternion.identity;
+		Play.Of(cpu).move(new Vector3(-1, 0, 0));
+		Assert.Equal(-1f, cpu.transform.forward.x, 3);
+		GameObject human = Cpu(Human.ActiveHumans);
+		Run run = new Run(human, human.GetComponent<AIState>().stateInfo);
+		run.initialize();
+		run.AIData[AIData.hidingPlace] = null;
+		run.AIData[AIData.isHuman] = true;
+		human.transform.position = new Vector3(200, 1, 50);
+		human.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Lycan.ActiveLycans[0].transform.position = new Vector3(215, 1, 50);
+		run.Update();
+		Vector3 hidingPlace = human.GetComponent<NavMeshAgent>().destination;
+		run.Update();
+		Assert.Equal(hidingPlace, human.GetComponent<NavMeshAgent>().destination);
 	}
 
 	[Fact]

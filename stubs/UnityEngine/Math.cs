@@ -185,6 +185,7 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static float Abs(float v) { return Math.Abs(v); }
+		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 	}
 
 	public struct Color
