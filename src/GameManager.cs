@@ -324,8 +324,8 @@ public class GameManager : Photon.MonoBehaviour
 		//Resource Management
 		int teamDiff = Lycan.ActiveLycans.Count - Human.ActiveHumans.Count;
 		float quantity = Time.deltaTime * (float)teamDiff *resourceChangeMultiplier;
-		Resolve = 1;
-		Bloodlust= 1;
+		Resolve -= quantity;
+		Bloodlust += quantity;
 		
 		currentRoundTime -= Time.deltaTime;
 		if (currentRoundTime <= 0)
@@ -522,13 +522,13 @@ public class GameManager : Photon.MonoBehaviour
 	{
 		circlePosition = new List<Vector3>();
 		Vector3 startingPoint = new Vector3(2.0f, 0 ,0);
-		// One slot per team member on a radius-2 circle; the angle is in whole degrees.
+		// One slot per team member on a radius-2 circle, evenly spaced in degrees.
 		for (int i = 0; i < MAX_PLAYERS/2; i++)
 		{
 			circlePosition.Add(
 				Matrix4x4.TRS(
 					Vector3.zero, 
-					Quaternion.Euler(0, (360/MAX_PLAYERS*2)*i, 0),
+					Quaternion.Euler(0, (360f/MAX_PLAYERS*2)*i, 0),
 					new Vector3(1, 1, 1)
 					).MultiplyVector(startingPoint));
 		}

@@ -30,12 +30,14 @@ public class Human : MonoBehaviour
 		character = transform.root.gameObject.GetComponent<Character>();
         normalShader = Shader.Find("Bumped Specular");
 
-        // OnEnable builds a new list too, so this one is replaced if OnEnable runs afterwards.
+        // OnEnable has already handed its list to the character, so this one replaces it there
+        // too, and OnDisable ends the abilities the character really uses.
         humanAbilities = new List<Ability>();
 
         humanAbilities.Add(new ThrowPotion(character.gameObject));
         humanAbilities.Add(new PlaceTrap(character.gameObject));
         humanAbilities.Add(new Sprint(character.gameObject));
+        character.abilities = humanAbilities;
 
         foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
         {

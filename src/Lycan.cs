@@ -27,12 +27,14 @@ public class Lycan : MonoBehaviour
 
         normalShader = Shader.Find("Bumped Specular");
 
-        // Replaced by OnEnable, which builds the list the character really uses.
+        // OnEnable has already handed its list to the character, so this one replaces it there
+        // too, and OnDisable ends the abilities the character really uses.
         lycanAbilities = new List<Ability>();
 
         lycanAbilities.Add(new Bite(character.gameObject));
         lycanAbilities.Add(new Scent(character.gameObject));
         lycanAbilities.Add(new Sprint(character.gameObject));
+        character.abilities = lycanAbilities;
 
         foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
         {

@@ -26,7 +26,8 @@ class Turning : MonoBehaviour
 	public ParticleSystem turningParticles;
 	#endregion
 
-	public void Start()
+	// Awake runs before the first OnEnable, which reads both fields; Start would run after it.
+	public void Awake()
 	{
 		character = transform.root.gameObject.GetComponent<Character>();
 

@@ -16,7 +16,7 @@ public class MatchTests
 			Vector3 center = Engine.Objects.Where(g => g.name.EndsWith("Spawn")).Select(g => g.transform.position).OrderBy(p => (p - team[0].transform.position).sqrMagnitude).First();
 			Vector3 first = team[0].transform.position - center;
 			float[] angles = team.Select(g => Vector3.Angle(first, g.transform.position - center)).OrderBy(a => a).ToArray();
-			Assert.Equal(new[] { 0f, 44f, 52f, 88f, 96f, 132f, 140f, 176f }, angles.Select(a => (float)System.Math.Round(a)));
+			Assert.Equal(new[] { 0f, 45f, 45f, 90f, 90f, 135f, 135f, 180f }, angles.Select(a => (float)System.Math.Round(a)));
 			Assert.All(team, g => Assert.Equal(2f, (g.transform.position - center).magnitude, 1));
 		}
 		AnalyticsManager analytics = GameObject.Find("AnalyticsManager").GetComponent<AnalyticsManager>();
@@ -51,6 +51,7 @@ public class RoundTests
 		}
 		Play.Seconds(3.5f);
 		Assert.Equal(12, Human.ActiveHumans.Count);
+		Assert.True(GameManager.Resolve > 600f && GameManager.Bloodlust < 600f);
 		Assert.StartsWith("Humans Won. Match Starts in ", GameObject.Find("RoundCounter").guiText.text);
 		Play.Seconds(5.5f);
 		Assert.Null(GameObject.Find("RoundCounter"));
@@ -105,6 +106,7 @@ public class PlayerTests
 		Play.Match();
 		Character sam = Play.Of(Play.Player);
 		bool wasHuman = sam.Inputs.IsHuman;
+		Assert.Same(wasHuman ? sam.HumanGameObject.GetComponent<Human>().humanAbilities : sam.LycanGameObject.GetComponent<Lycan>().lycanAbilities, sam.abilities);
 		Play.Run("0.1 click 10 10\n0.2 key T\n0.4 end");
 		Assert.True(sam.TurningGameObject.activeSelf);
 		Assert.Equal(0f, sam.MoveSpeed);
@@ -115,6 +117,7 @@ public class PlayerTests
 		Assert.Equal(wasHuman, sam.Inputs.IsLycan);
 		Assert.Equal(wasHuman, Lycan.ActiveLycans.Contains(sam.gameObject));
 		Assert.IsType(wasHuman ? typeof(Bite) : typeof(ThrowPotion), sam.abilities[0]);
+		Assert.Same(wasHuman ? sam.LycanGameObject.GetComponent<Lycan>().lycanAbilities : sam.HumanGameObject.GetComponent<Human>().humanAbilities, sam.abilities);
 		Assert.Contains(AudioSource.played, p => p.Contains(wasHuman ? "HumanToLycanTransformation" : "HumanTransformation"));
 	}
 }
