@@ -93,10 +93,11 @@ public class LobbyNetworkManager : Photon.MonoBehaviour {
 	}
 
 	public bool JoinRoom(int index, string password = ""){
-		// Always reports success; the outcome arrives later through OnJoinedRoom or
-		// OnPhotonJoinRoomFailed.
+		// Reports failure at once for a room the list shows full (a limit of 0 is none); otherwise
+		// the outcome arrives later through OnJoinedRoom or OnPhotonJoinRoomFailed.
+		bool hasSpace = availableRooms [index].maxPlayers == 0 || availableRooms [index].playerCount < availableRooms [index].maxPlayers;
 		PhotonNetwork.JoinRoom (availableRooms [index].name);
-		return true;
+		return hasSpace;
 	}
 
 	[RPC]

@@ -31,7 +31,13 @@ public class LobbyTests
 	public void OtherPlayersRoomsAreButtonsThatJoin()
 	{
 		Play.Boot();
-		Play.Run("0.1 room Forest Ann Bob\n0.1 room Cave Dan\n0.3 button Forest\n0.5 end");
+		Play.Run("0.1 room Forest Ann Bob\n0.1 room Cave Dan\n0.2 end");
+		PhotonNetwork.GetRoomList().Single(r => r.name == "Cave").maxPlayers = 1;
+		Play.Run("0.1 button Cave\n0.3 end");
+		Assert.Null(PhotonNetwork.room);
+		Assert.True(GameObject.Find("Lobby").GetComponent<MainLobbyGUIManager>().enabled);
+		Assert.False(GameObject.Find("Lobby").GetComponent<GameLobbyGUIManager>().enabled);
+		Play.Run("0.1 button Forest\n0.3 end");
 		Assert.Equal("Forest", PhotonNetwork.room.name);
 		Assert.False(PhotonNetwork.isMasterClient);
 		Assert.Equal(new[] { "Ann", "Bob", "Player" }, Engine.Live<GUIText>().Where(t => t.transform.parent != null && t.transform.parent.name == "PlayerLabel(Clone)").Select(t => t.text).ToArray());
