@@ -9,7 +9,10 @@ public class PhotonSceneSyncManager : Photon.MonoBehaviour
 	{
 		// Survives scene loads so ready signals received before the game scene are still counted.
 		DontDestroyOnLoad(gameObject);
-		PhotonNetwork.OnEventCall += this.OnEventHandler;
+		// The handler is static and taken off first, so a copy made by loading the lobby again
+		// does not count each ready event twice.
+		PhotonNetwork.OnEventCall -= OnEventHandler;
+		PhotonNetwork.OnEventCall += OnEventHandler;
 	}
 	
 	// Update is called once per frame
@@ -17,7 +20,7 @@ public class PhotonSceneSyncManager : Photon.MonoBehaviour
 	{
 	}
 
-	void OnEventHandler(byte eventCode, object content, int sender)
+	static void OnEventHandler(byte eventCode, object content, int sender)
 	{
 		if(eventCode == 0) //ready signal
 		{
@@ -25,7 +28,7 @@ public class PhotonSceneSyncManager : Photon.MonoBehaviour
 		}
 	}
 
-	void OnClientReady(object content, int sender)
+	static void OnClientReady(object content, int sender)
 	{
 		// Counted per event, so a client sending its signal twice is counted twice.
 		PhotonSceneSyncManager.NumConnectedPlayers += 1;

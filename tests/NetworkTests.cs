@@ -57,11 +57,11 @@ public class NetworkTests
 	public void MasterWaitsForEveryClientsReadySignal()
 	{
 		Play.Boot();
-		Play.Run("0.1 type RoomName Den\n0.2 press CreateGame\n0.3 join CPU 1\n0.5 click Start\n3 end");
+		Play.Run("0.1 press Credits\n0.3 click 640 360\n0.5 type RoomName Den\n0.6 press CreateGame\n0.7 join CPU 1\n0.7 join Ann\n0.9 click Start\n3 event Ann 0\n4 end");
 		Assert.Empty(Character.ActiveCharacters);
 		Play.Run("0.1 event CPU 1 0\n0.5 end");
-		Assert.Equal(1, PhotonSceneSyncManager.NumConnectedPlayers);
-		Assert.Equal(new[] { "Player" }.Concat(Enumerable.Range(2, 10).Select(i => "CPU " + i)), Character.ActiveCharacters.Select(g => Play.Of(g).PlayerName));
+		Assert.Equal(2, PhotonSceneSyncManager.NumConnectedPlayers);
+		Assert.Equal(new[] { "Player" }.Concat(Enumerable.Range(2, 9).Select(i => "CPU " + i)), Character.ActiveCharacters.Select(g => Play.Of(g).PlayerName));
 	}
 
 	[Fact]
