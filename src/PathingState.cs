@@ -23,13 +23,11 @@ public abstract class PathingState : State
     public PathingState(GameObject gameObject, StateInfo stateInfo) : base(gameObject, stateInfo)
     {
         agent = gameObject.GetComponent<NavMeshAgent>();
-        // Reads stoppingDistance before the null check below, so a missing agent fails here rather
-        // than with the clearer exception.
-        arriveDistance = agent.stoppingDistance * 2.0f;
         if (!agent)
         {
             throw new UnityException("AI must have a NavMeshAgent attached");
         }
+        arriveDistance = agent.stoppingDistance * 2.0f;
     }
 
     /// <summary>
